@@ -1,0 +1,10 @@
+// Stand-in for Prism.DryIoc.PrismApplication, the base class of the app.
+namespace Prism.DryIoc
+{
+    public abstract class PrismApplication : PrismApplicationBase
+    {
+        protected PrismApplication(IPlatformInitializer initializer = null) : base(initializer)
+        {
+        }
+    }
+}
