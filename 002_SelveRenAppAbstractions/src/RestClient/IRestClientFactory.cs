@@ -5,6 +5,6 @@ namespace SelveRen.App.Abstractions.RestClient
         /// <summary>
         /// The access token is given when the client is obtained, not with each request.
         /// </summary>
-        IRestClient GetClient(string name, string accessToken);
+        IRestClient GetClient(string name, string accessToken = null);
     }
 }

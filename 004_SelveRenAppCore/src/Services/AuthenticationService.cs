@@ -1,6 +1,5 @@
 using SelveRen.App.Abstractions;
 using SelveRen.App.Abstractions.Configuration;
-using SelveRen.App.Abstractions.Diagnostic;
 using SelveRen.App.Abstractions.Services;
 using SelveRen.App.Abstractions.Util;
 using SelveRen.App.Core.Diagnostic;

@@ -112,7 +112,7 @@ namespace SelveRen.App.Core.ViewModels
                         // download continued off it because of ConfigureAwait(false).
                         await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
                         {
-                            await _shareDocumentService.ShareFile(new ShareFile
+                            await _shareDocumentService.ShareFile(new Models.ShareFile
                             {
                                 FullPath = filePath,
                                 ContentType = response.ContentType

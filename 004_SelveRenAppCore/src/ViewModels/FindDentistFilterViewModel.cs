@@ -12,7 +12,6 @@ using SelveRen.App.Core.Util;
 using SelveRen.App.Core.Validation;
 using SelveRen.App.Core.Validation.Rules;
 using SelveRen.App.Models;
-using SelveRen.App.Models.ApiModels;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Essentials;
@@ -451,7 +450,7 @@ namespace SelveRen.App.Core.ViewModels
             // postal code and display address.
             if (Regex.IsMatch(Location.Value, @"(^\d{5}(-?\d{4})?$)"))
             {
-                var placemark = new Models.Placemark { PostalCode = Location.Value, FormatedAddress = Location.Value };
+                var placemark = new SelveRen.App.Models.Placemark { PostalCode = Location.Value, FormatedAddress = Location.Value };
                 SearchCommand?.Execute(GetFilter(placemark));
             }
             else
@@ -503,7 +502,7 @@ namespace SelveRen.App.Core.ViewModels
         /// Appends to the existing errors. Union keeps the message from repeating when the user
         /// searches again. Passes when the placemark has a postal code or a city.
         /// </summary>
-        async Task<bool> ValidateLocation(Models.Placemark placemark)
+        async Task<bool> ValidateLocation(SelveRen.App.Models.Placemark placemark)
         {
             if (placemark == null)
             {
@@ -533,7 +532,7 @@ namespace SelveRen.App.Core.ViewModels
         /// <summary>
         /// A snapshot of the current choices. SetFilter performs the reverse.
         /// </summary>
-        FindDentistFilter GetFilter(Models.Placemark placemark)
+        FindDentistFilter GetFilter(SelveRen.App.Models.Placemark placemark)
         {
             return new FindDentistFilter
             {

@@ -24,6 +24,11 @@ namespace SelveRen.App.Core.Validation.Rules
         public string ValidationMessage { get; set; }
 
         /// <summary>
+        /// Passes when the value equals the compared field's current value.
+        /// </summary>
+        public bool Validate(T value) => System.Collections.Generic.EqualityComparer<T>.Default.Equals(value, _objectToCompareTo.Value);
+
+        /// <summary>
         /// The original object owner of this validation. For example: A textbox that will
         /// encapsulate a validated string.
         /// </summary>

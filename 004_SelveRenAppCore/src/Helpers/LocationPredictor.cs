@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using SelveRen.App.Abstractions.Services;
+using SelveRen.App.Models;
+using SelveRen.App.Models.Service.GoogleMaps;
+
+namespace SelveRen.App.Core.Helpers
+{
+    /// <summary>
+    /// Suggests places for the text typed in the location box and resolves the one picked.
+    /// </summary>
+    public class LocationPredictor
+    {
+        private readonly IApiManagerService _apiManagerService;
+
+        public LocationPredictor(IApiManagerService apiManagerService)
+        {
+            _apiManagerService = apiManagerService;
+        }
+
+        /// <summary>
+        /// No suggestions under three letters; a search with no match (which the autocomplete
+        /// reports by throwing) gives none either.
+        /// </summary>
+        public async Task<IEnumerable<Prediction>> PredictAsync(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text) || text.Trim().Length < 3)
+            {
+                return Enumerable.Empty<Prediction>();
+            }
+
+            try
+            {
+                return await _apiManagerService.AutoComplete(text).ConfigureAwait(false) ?? Enumerable.Empty<Prediction>();
+            }
+            catch (Exception)
+            {
+                return Enumerable.Empty<Prediction>();
+            }
+        }
+
+        public Task<Placemark> ResolveAsync(Prediction prediction) => _apiManagerService.GeocodeFromPlaceIdAsync(prediction.PlaceId);
+    }
+}
