@@ -146,6 +146,33 @@ namespace SelveRen.App.Core.Services
             }).ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// Offers the update page when the server's latest version is newer than the app's; needs
+        /// the member token.
+        /// </summary>
+        public static async Task CheckForUpdateAsync(INavigationService navigationService, IApiManagerService apiManagerService, IApplicationVersion applicationVersion)
+        {
+            var latestClientVersion = (await apiManagerService.GetLatestVersionAsync().ConfigureAwait(false))?.LatestClientVersion;
+            if (Version.TryParse(latestClientVersion, out var latest)
+                && Version.TryParse(applicationVersion.CurrentVersion, out var current)
+                && Normalize(latest) > Normalize(current))
+            {
+                await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
+                {
+                    await navigationService.NavigateAsync(Routes.ApplicationupdatePopupPage, new NavigationParameters
+                    {
+                        { "latestClientVersion", latestClientVersion }
+                    }).ConfigureAwait(false);
+                }).ConfigureAwait(false);
+            }
+        }
+
+        /// <summary>
+        /// Missing parts count as 0, so "1.2" and "1.2.0" are the same version.
+        /// </summary>
+        private static Version Normalize(Version version) =>
+            new Version(version.Major, version.Minor, Math.Max(version.Build, 0), Math.Max(version.Revision, 0));
+
         public static async Task UpdateSelectedMemberCoverageAsync(IAuthenticationService authenticationService, IApiManagerService apiManagerService, IUserContext userContext, ICache cacheService, IPageDialogService pageDialogService, MemberCoverage selectedMemberCoverage)
         {
             try

@@ -150,6 +150,7 @@ namespace SelveRen.App.Core.ViewModels
                 await SetIsBusy(true).ConfigureAwait(false);
                 AssignedProvidersData = MapAssignedProvidersData(memberData);
                 RaisePropertyChanged(nameof(IsAssignedProviderSelected));
+                ((Command)NavigateToOfficeTransferCommand).ChangeCanExecute();
                 await SetIsBusy(false).ConfigureAwait(false);
             }
             catch (Exception e)
@@ -262,8 +263,10 @@ namespace SelveRen.App.Core.ViewModels
                 }
             }
 
-            // Raised after every tap so bindings on the selection state refresh.
+            // Raised after every tap so bindings on the selection state and the transfer
+            // command refresh.
             RaisePropertyChanged(nameof(IsAssignedProviderSelected));
+            ((Command)NavigateToOfficeTransferCommand).ChangeCanExecute();
         }
 
         private async Task ExecuteGetDirectionsCommandAsync(string officeAddress)

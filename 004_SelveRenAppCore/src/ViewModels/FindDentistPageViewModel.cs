@@ -56,7 +56,13 @@ namespace SelveRen.App.Core.ViewModels
         public bool IsPlanEnabled
         {
             get => _isPlanEnabled;
-            set => SetProperty(ref _isPlanEnabled, value);
+            set
+            {
+                if (SetProperty(ref _isPlanEnabled, value))
+                {
+                    (FilterVM?.PickPlanCommand as DelegateCommand)?.RaiseCanExecuteChanged();
+                }
+            }
         }
 
         public Task Initialized { get; private set; }

@@ -93,9 +93,9 @@ namespace SelveRen.App.Core.ViewModels
 
         private async Task ExecuteConfirmOfficeTransferCommandAsync()
         {
+            if (IsBusy) return;
             try
             {
-                if (IsBusy) return;
                 await SetIsBusy(true).ConfigureAwait(false);
                 // One assignment is built per selected provider, all with the same ProviderId and
                 // OfficeId. For example, selecting both the current and the future provider sends
@@ -124,10 +124,15 @@ namespace SelveRen.App.Core.ViewModels
                 // The field stays null when no OfficeTransferErrorException was caught.
                 this._officeTransferResponse = ex.ServerError;
             }
-            finally
+            catch (Exception e)
             {
-                // Runs in finally, so the completion page is reached whether the request succeeded
-                // or failed with an OfficeTransferErrorException.
+                await HandleException(e).ConfigureAwait(false);
+                return;
+            }
+
+            {
+                // The completion page is reached whether the request succeeded or failed with an
+                // OfficeTransferErrorException; any other failure stays on this page.
                 var parameters = new NavigationParameters
         {
                     {"officeTransferResponse", this._officeTransferResponse},
