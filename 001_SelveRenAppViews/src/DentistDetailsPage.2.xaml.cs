@@ -1,5 +1,3 @@
-using FreshEssentials;
-using SelveRen.App.Themes;
 using SelveRen.App.Views.Controls;
 using Prism.Navigation;
 using Xamarin.Essentials;
@@ -10,11 +8,6 @@ namespace SelveRen.App.Views
 {
 	public partial class DentistDetailsPage : ContentPage
 	{
-		public DentistDetailsPage()
-		{
-			InitializeComponent();
-		}
-
 		DataTemplate CreateHandicapBadgeTemplate()
 		{
 			// The factory runs once per rendered item, so each badge gets its own views and

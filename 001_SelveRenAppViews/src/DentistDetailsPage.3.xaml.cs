@@ -8,6 +8,8 @@ namespace SelveRen.App.Views
 	{
 		private sealed partial class HandicapBadgeTemplate
 		{
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one badge row per bound item; the icon binds to "Icon" and the text to
 			/// "Description", so the item must expose both.

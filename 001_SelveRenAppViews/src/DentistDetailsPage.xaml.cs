@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SelveRen.App.Views
 {
-    [XamlFilePath("Views\\DentistDetailsPage.xaml")]
     public partial class DentistDetailsPage : ContentPage
     {
         private SeeAllOpeningHoursPage _seeAllOpeningHoursPage;
@@ -34,6 +33,7 @@ namespace SelveRen.App.Views
             SeeAllOpeningHoursCommand = new Command(async () => await ExecuteSeeAllOpeningHoursCommandAsync().ConfigureAwait(false));
             NavigateToOfficeTransferCommand = new Command<DentistDetails>((dentistDetails) => ExecuteNavigateToOfficeTransferCommand(dentistDetails));
             InitializeComponent();
+            HandicapBadges.ItemTemplate = new HandicapBadgeTemplateSelector(this);
 
             var size = Device.GetNamedSize(NamedSize.Large, typeof(Label));
 

@@ -1,5 +1,3 @@
-using SelveRen.App.Models.DTOs;
-using SelveRen.App.ViewModels.OfficeTransfer;
 using Prism.Navigation.Xaml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

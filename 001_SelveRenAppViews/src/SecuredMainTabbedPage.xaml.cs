@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace SelveRen.App.Views
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class SecuredMainTabbedPage : TabbedPage
+	public partial class SecuredMainTabbedPage : Xamarin.Forms.TabbedPage
 	{
 		public SecuredMainTabbedPage()
 		{

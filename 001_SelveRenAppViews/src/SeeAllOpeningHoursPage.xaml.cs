@@ -1,4 +1,3 @@
-using SelveRen.App.Core.Constants;
 using SelveRen.App.Core.Extensions;
 using SelveRen.App.Core.ViewModels;
 using Rg.Plugins.Popup.Animations;

@@ -95,6 +95,16 @@ namespace Prism.Navigation
         Task<INavigationResult> GoBackToRootAsync(INavigationParameters parameters);
     }
 
+    /// <summary>
+    /// The pages registered for navigation, by route.
+    /// </summary>
+    public static class PageNavigationRegistry
+    {
+        internal static Container Container { get; set; }
+
+        public static Type GetPageType(string name) => Container.GetPageType(name);
+    }
+
     internal class NavigationResult : INavigationResult
     {
         public bool Success { get; set; }
@@ -283,15 +293,20 @@ namespace Prism.Navigation
                 AutowireViewModels(child);
             }
 
-            var viewModelType = _container.GetViewModelType(page.GetType());
-            if (viewModelType != null && page.BindingContext == null)
+            if (page.BindingContext == null)
             {
-                page.BindingContext = _container.Build(viewModelType, new Dictionary<Type, object>
-                {
-                    { typeof(INavigationService), ServiceFor(page) },
-                    { typeof(IPageDialogService), new PageDialogService(page) },
-                });
+                page.BindingContext = CreateViewModel(page);
             }
+        }
+
+        internal object CreateViewModel(Page page)
+        {
+            var viewModelType = _container.GetViewModelType(page.GetType());
+            return viewModelType == null ? null : _container.Build(viewModelType, new Dictionary<Type, object>
+            {
+                { typeof(INavigationService), ServiceFor(page) },
+                { typeof(IPageDialogService), new PageDialogService(page) },
+            });
         }
 
         private PageNavigationService ServiceFor(Page page) => new PageNavigationService(_container, _application, page);

@@ -13,7 +13,10 @@ namespace Prism
         {
             var container = new Container();
             Container = container;
-            NavigationService = new PageNavigationService(container, this, null);
+            var navigationService = new PageNavigationService(container, this, null);
+            NavigationService = navigationService;
+            PageNavigationRegistry.Container = container;
+            Mvvm.ViewModelLocationProvider.NavigationService = navigationService;
             container.RegisterInstance<IContainerProvider>(container);
             container.RegisterInstance(NavigationService);
             container.Register<IPageDialogService, PageDialogService>();

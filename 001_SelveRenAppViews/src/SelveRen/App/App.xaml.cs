@@ -1,6 +1,17 @@
 using SelveRen.App.Abstractions.Configuration;
 using SelveRen.App.Core.Util;
 using SelveRen.App.Services;
+using SelveRen.App.Abstractions.Services;
+using SelveRen.App.Core.Abstractions;
+using SelveRen.App.Core.Diagnostic.Providers;
+using SelveRen.App.Abstractions.RestClient;
+using SelveRen.App.Core.RestClient;
+using SelveRen.App.Core.Services;
+using SelveRen.App.Core.ViewModels;
+using SelveRen.App.Core.ViewModels.OfficeTransfer;
+using SelveRen.App.Views;
+using SelveRen.App.Views.Controls;
+using SelveRen.App.Views.OfficeTransfer;
 using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
@@ -15,7 +26,7 @@ using Xamarin.Forms;
 
 namespace SelveRen.App
 {
-    public partial class App : PrismApplication
+    public partial class App : PrismApplication, IGlobalNavigationService
     {
         /// <summary>
         /// Passes a null platform initializer.
@@ -34,9 +45,70 @@ namespace SelveRen.App
             // Set before XAML load and navigation so that code going through AppContainer can
             // resolve services.
             SelveRen.App.Core.Application.AppContainer.Container = Container;
+            TelemetryHelper.RegisterTelemetryProviders();
             InitializeComponent();
 
             await NavigationService.NavigateAsync(Routes.ExtendedLaunchScreenPage ?? "");
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            AppLifecycles = new AppLifecycles();
+            containerRegistry.RegisterInstance<IAppLifecycles>(AppLifecycles);
+            containerRegistry.RegisterInstance(CreateConfiguration());
+            containerRegistry.RegisterInstance<IGlobalNavigationService>(this);
+            containerRegistry.RegisterSingleton<ICache, InMemoryCache>();
+            containerRegistry.RegisterSingleton<IUserContext, UserContext>();
+            containerRegistry.RegisterSingleton<IAuthenticationService, AuthenticationService>();
+            containerRegistry.RegisterSingleton<IRestClientFactory, RestClientFactory>();
+            containerRegistry.RegisterSingleton<IPublicAuthenticator, PublicAuthenticator>();
+            containerRegistry.RegisterSingleton<IApiService, ApiService>();
+            containerRegistry.RegisterSingleton<IApiManagerService, ApiManagerService>();
+            containerRegistry.Register<IGoogleApiService, GoogleApiService>();
+            containerRegistry.Register<IContactUsService, ContactUsService>();
+            containerRegistry.Register<IGetDirectionsService, GetDirectionsService>();
+            containerRegistry.Register<IFileReader, FileReader>();
+            containerRegistry.Register<ICloseApplicationService, CloseApplicationService>();
+            containerRegistry.Register<IApplicationVersion, ApplicationVersion>();
+            containerRegistry.Register<IPermissions, Core.Util.Permissions>();
+            containerRegistry.Register<IShareDocumentService, ShareDocumentService>();
+            containerRegistry.Register<IPopUpNavigation, PopUpNavigation>();
+            containerRegistry.Register<ITelemetryProvider, AppCenterTelemetryProvider>("AppCenter");
+
+            containerRegistry.RegisterForNavigation<CustomNavigationPage, CustomNavigationPageViewModel>(Routes.NavigationPage);
+            containerRegistry.RegisterForNavigation<ExtendedLaunchScreenPage, ExtendedLaunchScreenPageViewModel>(Routes.ExtendedLaunchScreenPage);
+            containerRegistry.RegisterForNavigation<NonSecuredMainTabbedPage>(Routes.NonSecuredMainTabbedPage);
+            containerRegistry.RegisterForNavigation<SecuredMainTabbedPage>(Routes.SecuredMainTabbedPage);
+            containerRegistry.RegisterForNavigation<NonSecuredMyMemberAccountPage, NonSecuredMyMemberAccountPageViewModel>(Routes.NonSecuredMyMemberAccountPage);
+            containerRegistry.RegisterForNavigation<SecuredMyMemberAccountPage, SecuredMyMemberAccountPageViewModel>(Routes.SecuredMyMemberAccountPage);
+            containerRegistry.RegisterForNavigation<FindDentistPage, FindDentistPageRegularFlowViewModel>(Routes.FindDentistPageRegularFlow);
+            containerRegistry.RegisterForNavigation<FindDentistPageOfficeTransferFlow, FindDentistPageOfficeTransferFlowViewModel>(Routes.FindDentistPageOfficeTransferFlow);
+            containerRegistry.RegisterForNavigation<DentistsPage, DentistsPageFindDentistFlowViewModel>(Routes.DentistsPageFindDentistFlow);
+            containerRegistry.RegisterForNavigation<DentistsPageOfficeTransferFlow, DentistsPageOfficeTransferFlowViewModel>(Routes.DentistPageOfficeTransferFlowViewModel);
+            containerRegistry.RegisterForNavigation<DentistDetailsPage, DentistsDetailsFindDentistFlowViewModel>(Routes.DentistDetailsPageFindDentistFlow);
+            containerRegistry.RegisterForNavigation<DentistDetailsPageOfficeTransferFlow, DentistDetailsOfficeTransferFlowViewModel>(Routes.DentistsDetailsOfficeTransferFlowPage);
+            containerRegistry.RegisterForNavigation<MoreInfoPage, MoreInfoPageViewModel>(Routes.MoreInfoPage);
+            containerRegistry.RegisterForNavigation<TermsOfUsePage, TermsOfUsePageViewModel>(Routes.TermsOfUsePage);
+            containerRegistry.RegisterForNavigation<GeneralFaqPage, GeneralFaqPageViewModel>(Routes.GeneralFaqPage);
+            containerRegistry.RegisterForNavigation<FLMedicaidEnrolleesFAQPage, FLMedicaidEnrolleesFAQPageViewModel>(Routes.FLMedicaidEnrolleesFAQPage);
+            containerRegistry.RegisterForNavigation<SelectFAQPage, SelectFAQPageViewModel>(Routes.SelectFAQPage);
+            containerRegistry.RegisterForNavigation<ContactUsPage, ContactUsPageViewModel>(Routes.ContactUsPage);
+            containerRegistry.RegisterForNavigation<DentalHealth, DentalHealthPageViewModel>(Routes.DentalHealthPage);
+            containerRegistry.RegisterForNavigation<UtilizationPage, UtilizationPageViewModel>(Routes.UtilizationPage);
+            containerRegistry.RegisterForNavigation<UtilizationDetailItemPage, UtilizationDetailItemPageViewModel>(Routes.UtilizationDetailItemPage);
+            containerRegistry.RegisterForNavigation<MyProfile, MyProfileViewModel>(Routes.MyProfile);
+            containerRegistry.RegisterForNavigation<BenefitsPage, BenefitsPageViewModel>(Routes.BenefitsPage);
+            containerRegistry.RegisterForNavigation<SelectDentalPlanPage, SelectDentalPlanPageViewModel>(Routes.SelectDentalPlansPage);
+            containerRegistry.RegisterForNavigation<SelectOfficeLanguagePage, SelectOfficeLanguagePageViewModel>(Routes.SelectOfficeLanguagePage);
+            containerRegistry.RegisterForNavigation<SelectCoveragePage, SelectCoveragePageViewModel>(Routes.SelectCoveragePage);
+            containerRegistry.RegisterForNavigation<LoadingPage>(Routes.LoadingPage);
+            containerRegistry.RegisterForNavigation<ApplicationUpdatePopupPage, ApplicationUpdatePopupPageViewModel>(Routes.ApplicationupdatePopupPage);
+            containerRegistry.RegisterForNavigation<MyIDCardPage, MyIDCardPageViewModel>(Routes.MyIDCardPage);
+            containerRegistry.RegisterForNavigation<MyIDCardFullPage, MyIDCardFullPageViewModel>(Routes.MyIDCardFullScreenPage);
+            containerRegistry.RegisterForNavigation<OfficeTransferPage, OfficeTransferPageViewModel>(Routes.OfficeTransferPage);
+            containerRegistry.RegisterForNavigation<FinishOfficeTransferPage, FinishOfficeTransferPageViewModel>(Routes.FinishOfficeTransferPage);
+            containerRegistry.RegisterForNavigation<AssignedProvidersPage, AssignedProvidersPageViewModel>(Routes.AssignedProvidersPage);
+            containerRegistry.RegisterForNavigation<CompletedOfficeTransferPage, CompletedOfficeTransferPageViewModel>(Routes.CompletedOfficeTransferPage);
         }
 
         public virtual Abstractions.Configuration.IConfiguration CreateConfiguration()
@@ -64,8 +136,9 @@ namespace SelveRen.App
             Dictionary<string, string> developmentConfiguration = new Dictionary<string, string>
             {
                 {"version_suffix", " (Dev)"},
-                {"memberapi_authority", "memberapi.example"},
-                {"b2c_authority", "memberlogin.example"},
+                {"memberapi_authority", "localhost:7443"},
+                {"b2c_authority", "localhost:7443"},
+                {"googlemapsapi_url", "https://localhost:7443/maps/api/"},
                 {"appcenter.ios", "<APPCENTER_IOS_APP_SECRET>" },
                 {"appcenter.android", "<APPCENTER_ANDROID_APP_SECRET>" },
                 {"b2c_tenant_name", "membertenant.example" },
@@ -76,7 +149,7 @@ namespace SelveRen.App
                 {"B2C_1A_MFA", "B2C_1A_MFA_Opt_Out" },
 
                 {"b2c_memberapi_scopes", "https://membertenant.example/memberportalapi/memberapi.write https://membertenant.example/memberportalapi/memberapi.read https://membertenant.example/memberportalapi/memberapi.publicread" },
-                {"b2c_public_auth_url", "https://memberlogin.example/membertenant.example/oauth2/v2.0/token?p=b2c_1_ropc_auth" },
+                {"b2c_public_auth_url", "https://localhost:7443/membertenant.example/oauth2/v2.0/token?p=b2c_1_ropc_auth" },
                 {"b2c_public_scopes", "https://membertenant.example/memberportalapi/memberapi.publicread openid offline_access" },
                 // For access to the API when using the un-authenticated client
                 {"b2c_public_shared_username", "mobile_app_user" },
