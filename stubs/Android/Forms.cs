@@ -24,10 +24,7 @@ namespace Xamarin.Forms
         {
         }
     }
-}
 
-namespace Xamarin.Forms.Platform.Android
-{
     public static class Forms
     {
         public static bool IsInitialized { get; private set; }
@@ -132,7 +129,10 @@ namespace Xamarin.Forms.Platform.Android
             public IResourceDictionary GetSystemResources() => new ResourceDictionary();
         }
     }
+}
 
+namespace Xamarin.Forms.Platform.Android
+{
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
         private Application _application;

@@ -24,7 +24,7 @@ namespace Microsoft.Identity.Client
             var submit = new Button { Text = isReset ? "Change password" : isMfa ? "Confirm" : "Sign in" };
             submit.Clicked += (s, e) => _attempt.TrySetResult((_email.Text, _password.Text));
             var cancel = new Button { Text = "Cancel" };
-            cancel.Clicked += (s, e) => _attempt.TrySetException(new MsalException("authentication_canceled", "User canceled authentication"));
+            cancel.Clicked += (s, e) => OnBackButtonPressed();
 
             var layout = new StackLayout { Children = { _email, _password, _error, submit } };
             if (!isReset && !isMfa)
@@ -36,6 +36,15 @@ namespace Microsoft.Identity.Client
 
             layout.Children.Add(cancel);
             Content = layout;
+        }
+
+        /// <summary>
+        /// The back button cancels, as on the real sign-in screen.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            _attempt.TrySetException(new MsalException("authentication_canceled", "User canceled authentication"));
+            return true;
         }
 
         public async Task<(string Email, string Password)> NextAttemptAsync()

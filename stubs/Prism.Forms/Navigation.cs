@@ -117,6 +117,7 @@ namespace Prism.Navigation
     /// </summary>
     public class PageNavigationService : INavigationService
     {
+        private static int _serviceNavigations;
         private readonly Container _container;
         private readonly Application _application;
         private readonly Page _page;
@@ -145,6 +146,7 @@ namespace Prism.Navigation
 
         private static async Task<INavigationResult> Run(string what, Func<Task> navigation)
         {
+            _serviceNavigations++;
             try
             {
                 await navigation();
@@ -155,12 +157,32 @@ namespace Prism.Navigation
                 Console.Error.WriteLine($"Navigation failed to {what}: {ex}");
                 return new NavigationResult { Exception = ex };
             }
+            finally
+            {
+                _serviceNavigations--;
+            }
+        }
+
+        /// <summary>
+        /// A page popped by the system's back button gets the same hooks as one the service pops.
+        /// </summary>
+        private static void OnSystemPopped(object sender, NavigationEventArgs e)
+        {
+            if (_serviceNavigations > 0)
+            {
+                return;
+            }
+
+            var parameters = new NavigationParameters();
+            Notify(e.Page, a => a.OnNavigatedFrom(parameters));
+            Destroy(e.Page);
+            Notify(((NavigationPage)sender).CurrentPage, a => a.OnNavigatedTo(parameters));
         }
 
         private async Task NavigateInternalAsync(string name, INavigationParameters parameters)
         {
             var segments = new Queue<string>(name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
-            if (name.StartsWith("/"))
+            if (name.StartsWith("/") || _application.MainPage == null)
             {
                 var root = await CreatePageAsync(segments, parameters);
                 var old = _application.MainPage;
@@ -296,6 +318,11 @@ namespace Prism.Navigation
             if (page.BindingContext == null)
             {
                 page.BindingContext = CreateViewModel(page);
+            }
+
+            if (page is NavigationPage navigationPage)
+            {
+                navigationPage.Popped += OnSystemPopped;
             }
         }
 

@@ -4,6 +4,8 @@ using System.Net;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(PDFWebView), typeof(SelveRen.App.Droid.Renderers.PDFWebViewRenderer))]
+
 
 
 namespace SelveRen.App.Droid.Renderers

@@ -7,6 +7,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(TransparentEntry), typeof(SelveRen.App.Droid.Renderers.TransparentEntryRenderer))]
+
 namespace SelveRen.App.Droid.Renderers
 {
     public class TransparentEntryRenderer : EntryRenderer
