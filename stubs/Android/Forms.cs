@@ -148,7 +148,38 @@ namespace Xamarin.Forms.Platform.Android
         {
             _application = application;
             Phone.Application = application;
+            application.DescendantAdded += (s, e) => EnablePlatform(e.Element);
+            application.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                {
+                    EnablePlatform(application.MainPage);
+                }
+            };
+            EnablePlatform(application.MainPage);
             application.SendStart();
+        }
+
+        /// <summary>
+        /// Marks an element and what it holds as shown by the platform, as creating their renderers
+        /// does on a phone; a page shows its alerts only then.
+        /// </summary>
+        public static void EnablePlatform(Element element)
+        {
+            if (element == null)
+            {
+                return;
+            }
+
+            if (element is VisualElement visual)
+            {
+                visual.IsPlatformEnabled = true;
+            }
+
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                EnablePlatform(child);
+            }
         }
 
         protected override void OnPause() => _application?.SendSleep();

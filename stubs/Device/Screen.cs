@@ -171,7 +171,9 @@ namespace Device
 
             if (!topLayerOnly || popups.Count == 0)
             {
-                PageHits(main.Navigation.ModalStack.LastOrDefault() ?? main, hits);
+                var shown = main.Navigation.ModalStack.LastOrDefault() ?? main;
+                FormsAppCompatActivity.EnablePlatform(shown);
+                PageHits(shown, hits);
             }
 
             foreach (var popup in popups.Skip(topLayerOnly ? popups.Count - 1 : 0))
@@ -243,7 +245,11 @@ namespace Device
             switch (element)
             {
                 case FontIcon icon:
-                    hits.Add(new Hit { Text = $"[icon {icon.Icon}]", Activate = activate });
+                    if (!string.IsNullOrEmpty(icon.Icon))
+                    {
+                        hits.Add(new Hit { Text = $"[icon {icon.Icon}]", Activate = activate });
+                    }
+
                     return;
                 case Label label:
                     var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;

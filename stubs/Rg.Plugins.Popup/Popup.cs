@@ -46,6 +46,11 @@ namespace Rg.Plugins.Popup.Pages
 
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
 
+        /// <summary>
+        /// Unhandled, so the back button closes the popup.
+        /// </summary>
+        protected override bool OnBackButtonPressed() => false;
+
         protected virtual void OnAppearingAnimationBegin()
         {
         }
@@ -90,6 +95,7 @@ namespace Rg.Plugins.Popup.Services
             public Task PushAsync(PopupPage page, bool animate = true)
             {
                 page.Parent = Application.Current;
+                page.IsPlatformEnabled = true;
                 _stack.Add(page);
                 page.SendAppearing();
                 return Task.CompletedTask;

@@ -19,6 +19,7 @@ namespace Servers
         public Data(string path)
         {
             Root = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+            Root["latestClientVersion"] = Environment.GetEnvironmentVariable("LATEST_CLIENT_VERSION") ?? (string)Root["latestClientVersion"];
         }
 
         public JsonObject Root { get; }

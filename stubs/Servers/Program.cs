@@ -2,7 +2,7 @@
 // for the shared public account and for the sign-in, password-reset and MFA opt-out policies) and
 // Google Maps' geocoding and place autocomplete. One program on https://localhost:PORT (PORT
 // setting, default 7443) with a self-signed certificate made at start and written as PEM (CERT_PATH
-// setting), serving data.json.
+// setting), serving data.json (LATEST_CLIENT_VERSION setting overrides its latest app version).
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;

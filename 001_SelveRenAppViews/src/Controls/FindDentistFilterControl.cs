@@ -169,7 +169,11 @@ namespace SelveRen.App.Views.Controls
             var value = new Label();
             value.SetBinding(Label.TextProperty, new Binding(valuePath) { TargetNullValue = empty, FallbackValue = empty });
             var row = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { new Label { Text = title + ":" }, value } };
-            row.GestureRecognizers.Add(Tap(commandPath));
+            if (commandPath != null)
+            {
+                row.GestureRecognizers.Add(Tap(commandPath));
+            }
+
             return row;
         }
 
@@ -204,11 +208,7 @@ namespace SelveRen.App.Views.Controls
         private static TapGestureRecognizer Tap(string commandPath)
         {
             var tap = new TapGestureRecognizer();
-            if (commandPath != null)
-            {
-                tap.SetBinding(TapGestureRecognizer.CommandProperty, commandPath);
-            }
-
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, commandPath);
             return tap;
         }
 

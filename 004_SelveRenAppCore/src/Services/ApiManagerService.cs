@@ -34,8 +34,8 @@ namespace SelveRen.App.Core.Services
             list.Add(new LanguageItem() { Id = "ACE", Name = "Achinese" });
             list.Add(new LanguageItem() { Id = "ACH", Name = "Acoli" });
             list.Add(new LanguageItem() { Id = "ADA", Name = "Adangme" });
-            list.Add(new LanguageItem() { Id = "ABK", Name = "Acoli" });
-            list.Add(new LanguageItem() { Id = "ACH", Name = "Abkhazian" });
+            list.Add(new LanguageItem() { Id = "ABK", Name = "Abkhazian" });
+            list.Add(new LanguageItem() { Id = "ACH", Name = "Acoli" });
             list.Add(new LanguageItem() { Id = "ADY", Name = "Adyghe; Adygei" });
             list.Add(new LanguageItem() { Id = "AAR", Name = "Afar" });
             list.Add(new LanguageItem() { Id = "AFH", Name = "Afrihili (Artificial Language)" });

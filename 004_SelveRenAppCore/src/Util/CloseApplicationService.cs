@@ -7,10 +7,9 @@ namespace SelveRen.App.Core.Util
     {
         public void CloseApplication()
         {
-            // CloseMainWindow only asks the process's main window to close; it does not end the
-            // process.
+            // A phone app has no main window to close, so the process itself is ended.
             Process currentProcess = Process.GetCurrentProcess();
-            currentProcess.CloseMainWindow();
+            currentProcess.Kill();
         }
     }
 }

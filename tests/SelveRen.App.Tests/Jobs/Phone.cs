@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
@@ -10,12 +11,16 @@ namespace SelveRen.App.Tests.Jobs
     /// <summary>
     /// Starts the servers' program once for the job tests.
     /// </summary>
-    public sealed class ServersFixture : IDisposable
+    public class ServersFixture : IDisposable
     {
         private readonly Process _servers;
         private readonly StringBuilder _log = new StringBuilder();
 
-        public ServersFixture()
+        public ServersFixture() : this(null)
+        {
+        }
+
+        protected ServersFixture(string latestClientVersion)
         {
             Root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(Root, "SelveRen.App.sln")))
@@ -32,6 +37,11 @@ namespace SelveRen.App.Tests.Jobs
                 WorkingDirectory = Root,
             };
             start.Environment["CERT_PATH"] = CertPath;
+            if (latestClientVersion != null)
+            {
+                start.Environment["LATEST_CLIENT_VERSION"] = latestClientVersion;
+            }
+
             _servers = Process.Start(start);
             var listening = new BlockingCollection<string>();
             _servers.OutputDataReceived += (s, e) =>
@@ -83,6 +93,43 @@ namespace SelveRen.App.Tests.Jobs
         }
     }
 
+    /// <summary>
+    /// Job tests start phones against the shared servers; a member can be signed in.
+    /// </summary>
+    public abstract class JobTest : IDisposable
+    {
+        private readonly List<Phone> _phones = new List<Phone>();
+
+        protected JobTest(ServersFixture servers)
+        {
+            Servers = servers;
+        }
+
+        protected ServersFixture Servers { get; }
+
+        protected Phone Start()
+        {
+            var phone = new Phone(Servers);
+            _phones.Add(phone);
+            return phone;
+        }
+
+        /// <summary>
+        /// Signs in from the start; all members' passwords are Smile123.
+        /// </summary>
+        protected Phone SignIn(string email)
+        {
+            var phone = Start();
+            phone.Do("tap Login/Register");
+            phone.Do($"type Email = {email}");
+            phone.Do("type Password = Smile123");
+            phone.Do("tap Sign in");
+            return phone;
+        }
+
+        public void Dispose() => _phones.ForEach(p => p.Dispose());
+    }
+
     [CollectionDefinition("phone")]
     public class PhoneCollection : ICollectionFixture<ServersFixture>
     {
@@ -122,11 +169,18 @@ namespace SelveRen.App.Tests.Jobs
         /// </summary>
         public string Screen { get; private set; }
 
+        /// <summary>
+        /// Runs a command; one the phone could not carry out fails the test.
+        /// </summary>
         public string Do(string command)
         {
             _device.StandardInput.WriteLine(command);
-            return Screen = ReadScreen();
+            Screen = ReadScreen();
+            Assert.DoesNotContain("\n! ", "\n" + Screen);
+            return Screen;
         }
+
+        public bool HasExited => _device.WaitForExit(5000);
 
         private string ReadScreen()
         {

@@ -3,19 +3,16 @@ using Xunit;
 namespace SelveRen.App.Tests.Jobs
 {
     [Collection("phone")]
-    public class StartTests
+    public class StartTests : JobTest
     {
-        private readonly ServersFixture _servers;
-
-        public StartTests(ServersFixture servers)
+        public StartTests(ServersFixture servers) : base(servers)
         {
-            _servers = servers;
         }
 
         [Fact]
         public void LaunchScreenGivesWayToTheNonSecuredTabs()
         {
-            using var phone = new Phone(_servers);
+            var phone = Start();
 
             Assert.Contains("tab: *My Account*", phone.Screen);
             Assert.Contains("tab: Find a Dentist", phone.Screen);
