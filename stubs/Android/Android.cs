@@ -499,7 +499,6 @@ namespace Android.Webkit
         public void LoadUrl(string url)
         {
             Url = url;
-            Phone.Open($"web view {url}");
             _client.OnPageFinished(this, url);
         }
     }

@@ -109,15 +109,19 @@ namespace Android.Host
         }
 
         /// <summary>
-        /// What was opened since the last call.
+        /// What was opened since the last take; a take clears it.
         /// </summary>
-        public static IReadOnlyList<string> TakeOpened()
+        public static IReadOnlyList<string> Opened(bool take)
         {
             lock (_opened)
             {
-                var taken = _opened.ToList();
-                _opened.Clear();
-                return taken;
+                var opened = _opened.ToList();
+                if (take)
+                {
+                    _opened.Clear();
+                }
+
+                return opened;
             }
         }
     }

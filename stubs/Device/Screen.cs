@@ -32,7 +32,7 @@ namespace Device
             _exports = AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(a => a.GetCustomAttributesData())
                 .Where(a => a.AttributeType == typeof(ExportRendererAttribute))
-                .Select(a => ((Type)a.ConstructorArguments[1].Value, (Type)a.ConstructorArguments[0].Value))
+                .Select(a => ((Type)a.ConstructorArguments[0].Value, (Type)a.ConstructorArguments[1].Value))
                 .ToList();
         }
 
@@ -91,7 +91,7 @@ namespace Device
         {
             var text = "";
             OnUi(() => text = string.Join("\n", Hits().Select(h => h.Text)));
-            var opened = takeOpened ? Phone.TakeOpened() : new List<string>();
+            var opened = Phone.Opened(takeOpened);
             return opened.Count == 0 ? text : text + "\n" + string.Join("\n", opened.Select(o => "opened: " + o));
         }
 

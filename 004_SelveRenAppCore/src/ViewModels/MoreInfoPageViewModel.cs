@@ -20,7 +20,7 @@ namespace SelveRen.App.Core.ViewModels
             {
                 new NavigationItem("FAQ", Routes.SelectFAQPage, "fal-question-circle", navigationService),
                 new NavigationItem("Dental Health", Routes.DentalHealthPage, "fal-tooth", navigationService),
-                new NavigationItem("Terms of Use", Routes.TermsOfUsePage, "fal-file-contract", navigationService),
+                new NavigationItem("Terms of Use", Routes.TermsOfUsePage, "fal-file-alt", navigationService),
                 new NavigationItem("Contact Us", Routes.ContactUsPage, "fal-envelope", navigationService),
             };
             VersionString = $"Version {applicationVersion.CurrentVersion} ({applicationVersion.CurrentBuild}){applicationVersion.CurrentSuffix}";

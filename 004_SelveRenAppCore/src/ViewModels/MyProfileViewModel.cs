@@ -105,7 +105,7 @@ namespace SelveRen.App.Core.ViewModels
 
         private ProfileItem PhoneItem(string title, string phone)
         {
-            var item = Item(title, "fal-phone", phone);
+            var item = Item(title, "fal-mobile-alt", phone);
             if (!string.IsNullOrEmpty(phone))
             {
                 item.CallCommand = new Command(async () => await _contactUsService.MakePhoneCall(phone).ConfigureAwait(false));

@@ -50,7 +50,7 @@ namespace SelveRen.App.Core.ViewModels
                 new CustomActionNavigationItem("Change Password", "fal-key", () => _authenticationService.ChangePasswordAsync()),
                 new CustomActionNavigationItem("Disable Two-Factor Authentication", "fal-shield-alt",
                     () => WorkflowService.DisableTwoFactorAuthenticationAsync(_authenticationService, PageDialogService, _userContext)),
-                new CustomActionNavigationItem("Log Out", "fal-sign-out", () => WorkflowService.LogoutAsync(NavigationService, _authenticationService, PageDialogService, _userContext)),
+                new CustomActionNavigationItem("Log Out", "fal-sign-out-alt", () => WorkflowService.LogoutAsync(NavigationService, _authenticationService, PageDialogService, _userContext)),
             };
         }
 

@@ -180,6 +180,15 @@ namespace SelveRen.App.Tests.Jobs
             return Screen;
         }
 
+        /// <summary>
+        /// Runs a command, then waits for the text if its screen did not show it yet.
+        /// </summary>
+        public string Do(string command, string until)
+        {
+            var screen = Do(command);
+            return screen.Contains(until) ? screen : screen + Do($"wait {until}");
+        }
+
         public bool HasExited => _device.WaitForExit(5000);
 
         private string ReadScreen()
