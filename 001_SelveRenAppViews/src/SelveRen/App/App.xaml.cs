@@ -23,6 +23,9 @@ using SelveRen.App.Core.Diagnostic;
 using SelveRen.App.Abstractions.Util;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 
 namespace SelveRen.App
 {
