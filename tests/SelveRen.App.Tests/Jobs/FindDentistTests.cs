@@ -70,7 +70,7 @@ namespace SelveRen.App.Tests.Jobs
         }
 
         [Fact]
-        public void AnEmptyLocationGivesItsErrorAndNoSearch()
+        public void AnEmptyOrUnknownLocationGivesItsErrorAndNoSearch()
         {
             var phone = Start();
             phone.Do("tap Find a Dentist");
@@ -79,6 +79,10 @@ namespace SelveRen.App.Tests.Jobs
             phone.Do("tap Search");
 
             Assert.Contains("Location is required", phone.Screen);
+            Assert.Contains("[Find a Dentist]", phone.Screen);
+
+            Assert.Matches(@"<Address, city or zip code: Atlantis>\n\[Use my location\]", phone.Do("type Address = Atlantis"));
+            phone.Do("tap Search", "Address is not valid");
             Assert.Contains("[Find a Dentist]", phone.Screen);
         }
 

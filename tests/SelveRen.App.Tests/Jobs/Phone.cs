@@ -155,8 +155,24 @@ namespace SelveRen.App.Tests.Jobs
             start.Environment["SSL_CERT_FILE"] = servers.CertPath;
             start.Environment["PHONE_DIR"] = Folder;
             _device = Process.Start(start);
-            _device.OutputDataReceived += (s, e) => _lines.Add(e.Data ?? "");
-            _device.ErrorDataReceived += (s, e) => _lines.Add("stderr: " + e.Data);
+            _device.OutputDataReceived += (s, e) =>
+            {
+                if (e.Data == null)
+                {
+                    _lines.CompleteAdding();
+                }
+                else
+                {
+                    _lines.Add(e.Data);
+                }
+            };
+            _device.ErrorDataReceived += (s, e) =>
+            {
+                if (!string.IsNullOrEmpty(e.Data) && !_lines.IsAddingCompleted)
+                {
+                    _lines.Add("stderr: " + e.Data);
+                }
+            };
             _device.BeginOutputReadLine();
             _device.BeginErrorReadLine();
             Screen = ReadScreen();
@@ -165,9 +181,15 @@ namespace SelveRen.App.Tests.Jobs
         public string Folder { get; }
 
         /// <summary>
-        /// Everything printed for the last command, ending with the screen.
+        /// Everything printed for the last command, ending with the screen, or with the last line
+        /// the app printed when it closed.
         /// </summary>
         public string Screen { get; private set; }
+
+        /// <summary>
+        /// Everything printed since the phone started.
+        /// </summary>
+        public string Transcript { get; private set; } = "";
 
         /// <summary>
         /// Runs a command; one the phone could not carry out fails the test.
@@ -198,10 +220,17 @@ namespace SelveRen.App.Tests.Jobs
             {
                 if (line == "=== end of screen ===")
                 {
+                    Transcript += text;
                     return text.ToString();
                 }
 
                 text.AppendLine(line);
+            }
+
+            if (_lines.IsCompleted)
+            {
+                Transcript += text;
+                return text.ToString();
             }
 
             throw new TimeoutException("the phone printed no screen:\n" + text);
