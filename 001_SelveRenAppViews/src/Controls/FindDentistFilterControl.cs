@@ -79,8 +79,8 @@ namespace SelveRen.App.Views.Controls
                     location,
                     _suggestions,
                     new StackLayout { Orientation = StackOrientation.Horizontal, Children = { useMyLocation, locating } },
-                    Picker("Distance", nameof(FindDentistFilterViewModel.Distance), nameof(FindDentistFilterViewModel.DistanceList)),
-                    Picker("Specialist Type", nameof(FindDentistFilterViewModel.SpecialistType), nameof(FindDentistFilterViewModel.SpecialistTypes)),
+                    Picker("Distance", nameof(FindDentistFilterViewModel.Distance), () => ViewModel.DistanceList, item => ViewModel.Distance = item),
+                    Picker("Specialist Type", nameof(FindDentistFilterViewModel.SpecialistType), () => ViewModel.SpecialistTypes, item => ViewModel.SpecialistType = item),
                     specialistNote,
                     Row("Office Language", "OfficeLanguage.Name", "Any language", nameof(FindDentistFilterViewModel.PickOfficeLanguageCommand)),
                     clearLanguage,
@@ -178,18 +178,18 @@ namespace SelveRen.App.Views.Controls
         }
 
         /// <summary>
-        /// A row that opens a picker popup over the items at listPath and sets the choice at valuePath.
+        /// A row showing the choice at valuePath that opens a picker popup over the items.
         /// </summary>
-        private View Picker(string title, string valuePath, string listPath)
+        private static View Picker(string title, string valuePath, System.Func<IEnumerable<PickerPopupItem>> items, System.Action<PickerPopupItem> choose)
         {
             var row = Row(title, valuePath + ".DisplayValue", "Any", null);
             var tap = new TapGestureRecognizer();
             tap.Tapped += async (s, e) =>
             {
-                var popup = new PickerPopup { Title = title, Data = (IEnumerable<PickerPopupItem>)typeof(FindDentistFilterViewModel).GetProperty(listPath).GetValue(ViewModel) };
+                var popup = new PickerPopup { Title = title, Data = items() };
                 popup.Command = new Command<PickerPopupItem>(async (item) =>
                 {
-                    typeof(FindDentistFilterViewModel).GetProperty(valuePath).SetValue(ViewModel, item);
+                    choose(item);
                     await PopupNavigation.Instance.PopAsync();
                 });
                 await PopupNavigation.Instance.PushAsync(popup);

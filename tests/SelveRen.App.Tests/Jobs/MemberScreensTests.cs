@@ -61,7 +61,7 @@ namespace SelveRen.App.Tests.Jobs
         }
 
         [Fact]
-        public void BenefitsOpenThePlansDocumentWithTheMembersTokenAndShareIt()
+        public void BenefitsOpenThePlansDocumentWithTheMembersTokenAndShareItTillTheNextStart()
         {
             var phone = AnnWith("Dental Select PPO");
             phone.Do("tap Benefits");
@@ -69,6 +69,12 @@ namespace SelveRen.App.Tests.Jobs
 
             Assert.Contains("viewer.html?file=https%3A%2F%2Flocalhost%3A7443%2Fbenefits%2FBP1%2Fdocument%3FmemberCoverageId%3DC1", phone.Screen);
             Assert.Matches(@"opened: share sheet \S+benefitDocument\.pdf \(application/pdf\)", phone.Do("tap Save", "share sheet"));
+
+            var saved = Path.Combine(phone.Folder, "storage", "Android", "data", "com.selveren.app", "cache", "benefitDocument.pdf");
+            Assert.StartsWith("%PDF", File.ReadAllText(saved));
+            phone.Dispose();
+            Start(phone.Folder);
+            Assert.False(File.Exists(saved));
         }
 
         [Fact]

@@ -107,9 +107,9 @@ namespace SelveRen.App.Tests.Jobs
 
         protected ServersFixture Servers { get; }
 
-        protected Phone Start()
+        protected Phone Start(string folder = null)
         {
-            var phone = new Phone(Servers);
+            var phone = new Phone(Servers, folder);
             _phones.Add(phone);
             return phone;
         }
@@ -143,9 +143,12 @@ namespace SelveRen.App.Tests.Jobs
         private readonly Process _device;
         private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
 
-        public Phone(ServersFixture servers)
+        /// <summary>
+        /// A phone with a new folder, or with the folder of an earlier phone, as after a restart.
+        /// </summary>
+        public Phone(ServersFixture servers, string folder = null)
         {
-            Folder = Directory.CreateTempSubdirectory("phone").FullName;
+            Folder = folder ?? Directory.CreateTempSubdirectory("phone").FullName;
             var start = new ProcessStartInfo("dotnet", Path.Combine(servers.Root, "stubs", "Device", "bin", servers.Configuration, "net10.0", "Device.dll"))
             {
                 RedirectStandardInput = true,

@@ -33,6 +33,7 @@ namespace SelveRen.App.Tests.Jobs
             var phone = SignIn("bob@example.org");
 
             Assert.Matches(@"tab: \*My Account\*(.|\n)*Bob Stone\nMedicaid Dental\nSR1002-00", phone.Screen);
+            Assert.DoesNotContain("[Exit]", phone.Screen);
         }
 
         [Fact]
