@@ -27,6 +27,50 @@ namespace Device
         private readonly ConditionalWeakTable<VisualElement, object> _renderers = new ConditionalWeakTable<VisualElement, object>();
         private readonly List<(Type Target, Type Handler)> _exports;
 
+        private static int _requests;
+
+        static Screen()
+        {
+            // The app's requests in flight, so that the screen is printed once their answers are in.
+            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                {
+                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                    {
+                        if (e.Key.EndsWith("HttpRequestOut.Start"))
+                        {
+                            Interlocked.Increment(ref _requests);
+                        }
+                        else if (e.Key.EndsWith("HttpRequestOut.Stop"))
+                        {
+                            Interlocked.Decrement(ref _requests);
+                        }
+                    }));
+                }
+            }));
+        }
+
+        private class Observer<T> : IObserver<T>
+        {
+            private readonly Action<T> _next;
+
+            public Observer(Action<T> next)
+            {
+                _next = next;
+            }
+
+            public void OnNext(T value) => _next(value);
+
+            public void OnError(Exception error)
+            {
+            }
+
+            public void OnCompleted()
+            {
+            }
+        }
+
         public Screen()
         {
             _exports = AppDomain.CurrentDomain.GetAssemblies()
@@ -50,7 +94,8 @@ namespace Device
         public void OnUi(Action action) => Phone.Ui.InvokeAsync(action).GetAwaiter().GetResult();
 
         /// <summary>
-        /// Waits until the UI thread has had nothing to do for half a second.
+        /// Waits until the UI thread has had nothing to do, and no request was in flight, for half a
+        /// second.
         /// </summary>
         public void Settle()
         {
@@ -59,7 +104,7 @@ namespace Device
             while (quiet.ElapsedMilliseconds < 500 && total.ElapsedMilliseconds < 15000)
             {
                 Thread.Sleep(20);
-                if (!Phone.Ui.IsIdle)
+                if (!Phone.Ui.IsIdle || Volatile.Read(ref _requests) > 0)
                 {
                     quiet.Restart();
                 }
