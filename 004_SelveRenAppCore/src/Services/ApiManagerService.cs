@@ -458,7 +458,7 @@ namespace SelveRen.App.Core.Services
             list.Add(new LanguageItem() { Id = "ROH", Name = "Raeto-Romance" });
             list.Add(new LanguageItem() { Id = "RAJ", Name = "Rajasthani" });
             list.Add(new LanguageItem() { Id = "RAP", Name = "Rapanui" });
-            list.Add(new LanguageItem() { Id = "Rapanui", Name = "Rarotongan" });
+            list.Add(new LanguageItem() { Id = "RAR", Name = "Rarotongan" });
             list.Add(new LanguageItem() { Id = "ROA", Name = "Romance(other)" });
             list.Add(new LanguageItem() { Id = "RUM", Name = "Romanian" });
             list.Add(new LanguageItem() { Id = "RON", Name = "Romanian; Moldavian; Moldovan  (T)" });
