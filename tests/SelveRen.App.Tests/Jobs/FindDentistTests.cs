@@ -49,7 +49,8 @@ namespace SelveRen.App.Tests.Jobs
             phone.Do("tap Find a Dentist");
             phone.Do("tap Dental Plan");
             phone.Do("tap Dental Select PPO");
-            phone.Do("type Address = Evanston");
+            Assert.Contains("\nEvanston, IL 60201, USA\n", phone.Do("type Address = Evans"));
+            Assert.Contains("<Address, city or zip code: Evanston, IL 60201, USA>", phone.Do("tap Evanston, IL 60201, USA"));
             phone.Do("tap Distance");
             phone.Do("tap 25 miles");
             phone.Do("tap Office Language");
