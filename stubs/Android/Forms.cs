@@ -147,7 +147,6 @@ namespace Xamarin.Forms.Platform.Android
         protected void LoadApplication(Application application)
         {
             _application = application;
-            Phone.Application = application;
             application.DescendantAdded += (s, e) => EnablePlatform(e.Element);
             application.PropertyChanged += (s, e) =>
             {

@@ -88,8 +88,6 @@ namespace Android.Host
 
         public static List<Dialog> Dialogs { get; } = new List<Dialog>();
 
-        public static Xamarin.Forms.Application Application { get; internal set; }
-
         public static string AppFolder(params string[] parts)
         {
             var path = Path.Combine(new[] { Folder }.Concat(parts).ToArray());
