@@ -82,8 +82,7 @@ namespace SelveRen.App.Core.Services
 
         public async Task<DentalPlan> GetCurrentPlanAsync()
         {
-            var memberCoverageId = SelectedCoverage.MemberCoverageId;
-            var coverage = (await GetCoveragesAsync(MemberId).ConfigureAwait(false))?.FirstOrDefault(c => c.MemberCoverageId == memberCoverageId);
+            var coverage = await GetSelectedCoverageAsync().ConfigureAwait(false);
             return coverage == null ? null : new DentalPlan { Id = coverage.NetworkId?.ToString(), Name = coverage.NetworkName?.ToString() };
         }
 
@@ -185,11 +184,16 @@ namespace SelveRen.App.Core.Services
             return response;
         }
 
-        private async Task<string> GetBasePlanIdAsync()
+        private async Task<string> GetBasePlanIdAsync() => (await GetSelectedCoverageAsync().ConfigureAwait(false))?.BasePlanId;
+
+        /// <summary>
+        /// The member's coverage entry of the selected member coverage, or null.
+        /// </summary>
+        private async Task<Coverage> GetSelectedCoverageAsync()
         {
             var memberCoverageId = SelectedCoverage.MemberCoverageId;
             var coverages = await GetCoveragesAsync(MemberId).ConfigureAwait(false);
-            return coverages?.FirstOrDefault(x => x.MemberCoverageId == memberCoverageId)?.BasePlanId;
+            return coverages?.FirstOrDefault(x => x.MemberCoverageId == memberCoverageId);
         }
     }
 }
