@@ -344,12 +344,21 @@ namespace Device
                 case ListView list:
                     Walk(list.Header as Element, activate, hits);
                     ListRows(list, hits);
+                    Walk(list.Footer as Element, activate, hits);
                     return;
             }
 
+            // A tappable view that is disabled, such as a menu tile, shows as disabled, as buttons do.
+            var childHits = tap != null && !view.IsEnabled ? new List<Hit>() : hits;
             foreach (var child in ((IElementController)element).LogicalChildren)
             {
-                Walk(child, activate, hits);
+                Walk(child, activate, childHits);
+            }
+
+            if (childHits != hits)
+            {
+                childHits.ForEach(h => h.Text += " (disabled)");
+                hits.AddRange(childHits);
             }
         }
 

@@ -389,7 +389,8 @@ namespace Servers
             (string)place["components"].AsArray().FirstOrDefault(c => c[2].AsArray().Any(t => (string)t == type))?[1];
 
         /// <summary>
-        /// A place id, a postal code, or text that the place's address holds or that names its city.
+        /// A place id, a postal code, an office's address, or text that the place's address holds or
+        /// that names its city.
         /// </summary>
         public IResult Geocode(string address, string placeId)
         {
@@ -397,6 +398,8 @@ namespace Servers
             var place = placeId != null
                 ? Places.FirstOrDefault(p => (string)p["placeId"] == placeId)
                 : Places.FirstOrDefault(p => Component(p, "postal_code") == text)
+                    ?? Offices.Where(o => text?.Length > 0 && text.StartsWith(((string)o["address1"]).ToLowerInvariant()) && text.Contains(((string)o["city"]).ToLowerInvariant()))
+                        .Select(OfficePlace).FirstOrDefault()
                     ?? Places.FirstOrDefault(p => text?.Length > 0 && ((string)p["formattedAddress"]).ToLowerInvariant().Contains(text))
                     ?? Places.Where(p => text?.Length > 0 && text.Contains(Component(p, "locality").ToLowerInvariant())).OrderBy(p => ((string)p["formattedAddress"]).Length).FirstOrDefault();
             if (place == null)
@@ -420,6 +423,22 @@ namespace Servers
                     ["geometry"] = new JsonObject { ["location"] = new JsonObject { ["lat"] = (double)place["lat"], ["lng"] = (double)place["lng"] } },
                 }),
             });
+        }
+
+        /// <summary>
+        /// An office's address as a place at the office's own coordinates.
+        /// </summary>
+        private static JsonObject OfficePlace(JsonObject office)
+        {
+            JsonNode Part(string name, string type) => new JsonArray((string)office[name], (string)office[name], new JsonArray(type));
+            return new JsonObject
+            {
+                ["placeId"] = (string)office["officeId"],
+                ["formattedAddress"] = $"{office["address1"]}, {office["city"]}, {office["state"]} {office["zip"]}, USA",
+                ["lat"] = (double)office["latitude"],
+                ["lng"] = (double)office["longitude"],
+                ["components"] = new JsonArray(Part("address1", "route"), Part("city", "locality"), Part("state", "administrative_area_level_1"), Part("zip", "postal_code")),
+            };
         }
 
         public IResult AutoComplete(string input)

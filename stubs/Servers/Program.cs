@@ -45,7 +45,7 @@ app.MapPost("/idcard/requestIdCard/", async (HttpRequest r) =>
     var body = await JsonNode.ParseAsync(r.Body);
     return data.Member(r, Data.Field(body, "MemberId"), m => data.RequestIdCard(m, Data.Field(body, "MemberCoverageId")));
 });
-app.MapGet("/external/accesslist/{coverageId}", (HttpRequest r, string coverageId) => data.CoverageOwner(r, coverageId, m => Results.Json(data.Root["accessList"])));
+app.MapGet("/external/accesslist/{coverageId}", (HttpRequest r, string coverageId) => data.CoverageOwner(r, coverageId, m => Results.Json(data.Coverage(m, coverageId)["accessList"])));
 app.MapGet("/external/hps/{coverageId}", (HttpRequest r, string coverageId) => data.CoverageOwner(r, coverageId, m => Results.Json($"{data.Root["hpsAddress"]}?memberCoverageId={coverageId}")));
 app.MapPut("/officeTransfer/requestOfficeTransfer", async (HttpRequest r) =>
 {

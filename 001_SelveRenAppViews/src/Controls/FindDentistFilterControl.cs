@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using SelveRen.App.Converters;
 using SelveRen.App.Core.ViewModels;
 using SelveRen.App.Models;
@@ -139,7 +138,7 @@ namespace SelveRen.App.Views.Controls
         private void ShowSuggestions(IEnumerable<Prediction> predictions)
         {
             _suggestions.Children.Clear();
-            foreach (var prediction in predictions.Take(5))
+            foreach (var prediction in predictions)
             {
                 var suggestion = new Label { Text = prediction.Description };
                 var tap = new TapGestureRecognizer();

@@ -30,7 +30,7 @@ namespace SelveRen.App.Abstractions.Services
         /// Qualified with Models.Service to choose that namespace's Coverage among the imported
         /// ones.
         /// </summary>
-        Task<IEnumerable<Coverage>> GetActiveCoveragesAsync(string memberId);
+        Task<IEnumerable<SelveRen.App.Models.Service.Coverage>> GetActiveCoveragesAsync(string memberId);
         Task<bool> CheckAvailableBenefitsAsync(string basePlanId, string memberCoverageId);
         Task<ContentResponse> GetBenefitDocumentAsync(string basePlanId, string memberCoverageId);
         Task<MobileConfigDto> GetLatestVersionAsync();

@@ -8,7 +8,7 @@ namespace SelveRen.App.Core.Helpers
     /// </summary>
     public class Grouping<TKey, TItem> : ObservableCollection<TItem>
     {
-        public Grouping(TKey key, IEnumerable<TItem> items) : base(items ?? new TItem[0])
+        public Grouping(TKey key, IEnumerable<TItem> items) : base(items)
         {
             Key = key;
         }

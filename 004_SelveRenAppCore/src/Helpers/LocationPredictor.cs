@@ -21,19 +21,13 @@ namespace SelveRen.App.Core.Helpers
         }
 
         /// <summary>
-        /// No suggestions under three letters; a search with no match (which the autocomplete
-        /// reports by throwing) gives none either.
+        /// A search with no match (which the autocomplete reports by throwing) gives no suggestions.
         /// </summary>
         public async Task<IEnumerable<Prediction>> PredictAsync(string text)
         {
-            if (string.IsNullOrWhiteSpace(text) || text.Trim().Length < 3)
-            {
-                return Enumerable.Empty<Prediction>();
-            }
-
             try
             {
-                return await _apiManagerService.AutoComplete(text).ConfigureAwait(false) ?? Enumerable.Empty<Prediction>();
+                return await _apiManagerService.AutoComplete(text).ConfigureAwait(false);
             }
             catch (Exception)
             {

@@ -5,7 +5,6 @@ using SelveRen.App.Models;
 using SelveRen.App.Models.Exceptions;
 using SelveRen.App.Models.Service;
 using SelveRen.App.Models.Service.GoogleMaps;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,7 +46,7 @@ namespace SelveRen.App.Core.Services
             var response = await _cache.GetOrFetch(
                 $"GetDependents:{MemberId}:{coverage.MemberCoverageId}",
                 () => _apiService.GetDependentsAsync(MemberId, coverage.MemberCoverageId, coverage.EffectiveDate, coverage.ExpirationDate)).ConfigureAwait(false);
-            return response?.Results ?? Enumerable.Empty<Dependent>();
+            return response?.Results;
         }
 
         /// <summary>
@@ -74,7 +73,7 @@ namespace SelveRen.App.Core.Services
         public async Task<IEnumerable<UtilizationCounter>> GetMemberUtilizationAsync()
         {
             var response = await _apiService.GetMemberUtilizationAsync(MemberId, SelectedCoverage.MemberCoverageId).ConfigureAwait(false);
-            return response?.Results ?? Enumerable.Empty<UtilizationCounter>();
+            return response?.Results;
         }
 
         public Task<IEnumerable<DentalPlan>> GetDentalPlansAsync() =>
@@ -99,7 +98,7 @@ namespace SelveRen.App.Core.Services
                 result.Add(new DependentUtilizationData
                 {
                     Dependent = dependent,
-                    UtilizationCounters = response?.Results ?? Enumerable.Empty<UtilizationCounter>()
+                    UtilizationCounters = response?.Results
                 });
             }
 
@@ -161,21 +160,11 @@ namespace SelveRen.App.Core.Services
         public Task<string> GetHpsUriAsync() => _apiService.GetHpsUriAsync(SelectedCoverage.MemberCoverageId);
 
         /// <summary>
-        /// A refusal, whether answered as an error message or as an error status whose body holds
-        /// it, is thrown as OfficeTransferErrorException.
+        /// A refusal, answered as an error message, is thrown as OfficeTransferErrorException.
         /// </summary>
         public async Task<OfficeTransferErrorResponse> RequestOfficeTransferAsync(OfficeTransferRequest officeTransferRequest)
         {
-            OfficeTransferErrorResponse response;
-            try
-            {
-                response = await _apiService.RequestOfficeTransferAsync(officeTransferRequest).ConfigureAwait(false);
-            }
-            catch (RestClientException ex)
-            {
-                response = JsonConvert.DeserializeObject<OfficeTransferErrorResponse>(ex.Message);
-            }
-
+            var response = await _apiService.RequestOfficeTransferAsync(officeTransferRequest).ConfigureAwait(false);
             if (!string.IsNullOrEmpty(response?.ErrorMessage))
             {
                 throw new OfficeTransferErrorException(response);

@@ -22,7 +22,7 @@ namespace SelveRen.App.Core.Services
         public IEnumerable<LanguageItem> GetLanguages()
         {
             // No starting capacity is given, so the backing array grows by doubling as entries are
-            // added: 4, 8, 16 and on up to 512, then 1024 once the 513th entry goes in. All 549
+            // added: 4, 8, 16 and on up to 512, then 1024 once the 513th entry goes in. All 548
             // entries end up in an array of 1024 slots.
             var list = new List<LanguageItem>();
 
@@ -35,7 +35,6 @@ namespace SelveRen.App.Core.Services
             list.Add(new LanguageItem() { Id = "ACH", Name = "Acoli" });
             list.Add(new LanguageItem() { Id = "ADA", Name = "Adangme" });
             list.Add(new LanguageItem() { Id = "ABK", Name = "Abkhazian" });
-            list.Add(new LanguageItem() { Id = "ACH", Name = "Acoli" });
             list.Add(new LanguageItem() { Id = "ADY", Name = "Adyghe; Adygei" });
             list.Add(new LanguageItem() { Id = "AAR", Name = "Afar" });
             list.Add(new LanguageItem() { Id = "AFH", Name = "Afrihili (Artificial Language)" });
@@ -604,7 +603,7 @@ namespace SelveRen.App.Core.Services
 
             // The concrete List is handed back typed as IEnumerable, so callers see only a
             // sequence in the order built above. The list is never empty, since every call adds
-            // the same 549 entries before returning.
+            // the same 548 entries before returning.
             return list;
         }
         #endregion

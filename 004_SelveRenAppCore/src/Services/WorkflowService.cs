@@ -187,6 +187,7 @@ namespace SelveRen.App.Core.Services
                 if (previouslySelectedCoverage != null)
                 {
                     userContext.SetMemberCoverages(previouslySelectedCoverage, memberResponse.ActiveMemberCoverages);
+                    userContext.UserAccesses = await apiManagerService.GetUserAccessListAsync().ConfigureAwait(false);
                 }
                 else
                 {

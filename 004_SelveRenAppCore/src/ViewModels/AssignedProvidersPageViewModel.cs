@@ -150,7 +150,6 @@ namespace SelveRen.App.Core.ViewModels
                 await SetIsBusy(true).ConfigureAwait(false);
                 AssignedProvidersData = MapAssignedProvidersData(memberData);
                 RaisePropertyChanged(nameof(IsAssignedProviderSelected));
-                ((Command)NavigateToOfficeTransferCommand).ChangeCanExecute();
                 await SetIsBusy(false).ConfigureAwait(false);
             }
             catch (Exception e)
@@ -263,10 +262,8 @@ namespace SelveRen.App.Core.ViewModels
                 }
             }
 
-            // Raised after every tap so bindings on the selection state and the transfer
-            // command refresh.
+            // Raised after every tap so bindings on the selection state refresh.
             RaisePropertyChanged(nameof(IsAssignedProviderSelected));
-            ((Command)NavigateToOfficeTransferCommand).ChangeCanExecute();
         }
 
         private async Task ExecuteGetDirectionsCommandAsync(string officeAddress)

@@ -56,13 +56,7 @@ namespace SelveRen.App.Core.ViewModels
         public bool IsPlanEnabled
         {
             get => _isPlanEnabled;
-            set
-            {
-                if (SetProperty(ref _isPlanEnabled, value))
-                {
-                    (FilterVM?.PickPlanCommand as DelegateCommand)?.RaiseCanExecuteChanged();
-                }
-            }
+            set => SetProperty(ref _isPlanEnabled, value);
         }
 
         public Task Initialized { get; private set; }

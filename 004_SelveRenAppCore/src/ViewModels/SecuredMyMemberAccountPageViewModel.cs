@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using SelveRen.App.Abstractions.Services;
 using SelveRen.App.Core.Abstractions;
@@ -19,6 +21,15 @@ namespace SelveRen.App.Core.ViewModels
     /// </summary>
     public class SecuredMyMemberAccountPageViewModel : ViewModelBase
     {
+        /// <summary>
+        /// The access each menu item needs in the selected coverage's access list, by title.
+        /// </summary>
+        private static readonly Dictionary<string, string> RequiredAccesses = new Dictionary<string, string>
+        {
+            { "ID Card", "IdCard" }, { "Benefits", "Benefits" }, { "Utilization", "Utilization" },
+            { "Assigned Providers", "OfficeTransfer" }, { "Billing", "Billing" },
+        };
+
         private readonly IAuthenticationService _authenticationService;
         private readonly IApiManagerService _apiManagerService;
         private readonly IUserContext _userContext;
@@ -52,6 +63,14 @@ namespace SelveRen.App.Core.ViewModels
                     () => WorkflowService.DisableTwoFactorAuthenticationAsync(_authenticationService, PageDialogService, _userContext)),
                 new CustomActionNavigationItem("Log Out", "fal-sign-out-alt", () => WorkflowService.LogoutAsync(NavigationService, _authenticationService, PageDialogService, _userContext)),
             };
+
+            // A coverage change comes back to a new account tab, so the accesses are read once here.
+            var accesses = _userContext.UserAccesses.Accesses;
+            foreach (var item in MenuItems.Where(i => RequiredAccesses.TryGetValue(i.Title, out var access) && !accesses.Contains(access)))
+            {
+                item.IsEnabled = false;
+                item.ReasonMessage = $"{item.Title} is not available for the selected coverage.";
+            }
         }
 
         public User CurrentUser => _authenticationService.CurrentUser;

@@ -66,7 +66,7 @@ namespace SelveRen.App.Core.ViewModels
                 await SetIsBusy(true).ConfigureAwait(false);
                 var plans = await _apiManagerService.GetDentalPlansAsync().ConfigureAwait(false);
                 await SetIsBusy(false).ConfigureAwait(false);
-                await DeviceExtensions.BeginInvokeOnMainThreadAsync(() => DentalPlans = plans.OrderBy(p => p.Name).ToList()).ConfigureAwait(false);
+                await DeviceExtensions.BeginInvokeOnMainThreadAsync(() => DentalPlans = plans).ConfigureAwait(false);
             }
             catch (Exception e)
             {

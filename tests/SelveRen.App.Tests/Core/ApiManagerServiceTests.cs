@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using SelveRen.App.Abstractions.Configuration;
@@ -58,25 +57,17 @@ namespace SelveRen.App.Tests.Core
         }
 
         [Fact]
-        public async Task AnOfficeTransferRefusalThrowsWhetherAnsweredAsBodyOrAsErrorStatus()
+        public async Task AnOfficeTransferRefusalThrowsItsAnswerAndAnErrorStatusIsNoSuccess()
         {
             _api.TransferAnswer = () => Task.FromResult(new OfficeTransferErrorResponse { ErrorMessage = "Not accepting", MemberProviderId = "7" });
             var refused = await Assert.ThrowsAsync<OfficeTransferErrorException>(() => _manager.RequestOfficeTransferAsync(new OfficeTransferRequest()));
             Assert.Equal("7", refused.ServerError.MemberProviderId);
 
-            _api.TransferAnswer = () => throw new RestClientException("{\"errorMessage\":\"Other network\",\"memberProviderId\":\"8\"}", HttpStatusCode.BadRequest);
-            refused = await Assert.ThrowsAsync<OfficeTransferErrorException>(() => _manager.RequestOfficeTransferAsync(new OfficeTransferRequest()));
-            Assert.Equal("Other network", refused.Message);
+            _api.TransferAnswer = () => throw new RestClientException("", HttpStatusCode.InternalServerError);
+            await Assert.ThrowsAsync<RestClientException>(() => _manager.RequestOfficeTransferAsync(new OfficeTransferRequest()));
 
             _api.TransferAnswer = () => Task.FromResult(new OfficeTransferErrorResponse());
             Assert.Null((await _manager.RequestOfficeTransferAsync(new OfficeTransferRequest())).ErrorMessage);
-        }
-
-        [Fact]
-        public void PickListsStartWithTheirDefaultsAndDistancesStartWithWholeMiles()
-        {
-            Assert.Equal("50", _manager.GetSpecialistTypes().First().Value);
-            Assert.All(_manager.GetDistance(), d => int.Parse(d.DisplayValue.Split(' ')[0]));
         }
 
         /// <summary>

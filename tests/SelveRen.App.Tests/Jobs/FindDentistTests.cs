@@ -34,12 +34,12 @@ namespace SelveRen.App.Tests.Jobs
             Assert.Contains("Loop Dental Care, 100 W Madison St, Chicago, IL", phone.Screen);
             Assert.Contains("Dentist languages: English, Spanish", phone.Screen);
             Assert.Contains("Accepting new patients", phone.Screen);
-            Assert.Contains("[map pin Loop Dental Care", phone.Screen);
+            Assert.Contains("[map pin Loop Dental Care at 41.882,-87.6315]", phone.Screen);
 
             Assert.Contains("Monday", phone.Do("tap See all opening hours"));
             phone.Do("back");
             Assert.Contains("opened: dialer tel:3125550101", phone.Do("tap Call"));
-            Assert.Contains("opened: android.intent.action.VIEW google.navigation:q=", phone.Do("tap Directions"));
+            Assert.Contains("opened: android.intent.action.VIEW google.navigation:q=41.882,-87.6315", phone.Do("tap Directions"));
         }
 
         [Fact]
@@ -68,6 +68,12 @@ namespace SelveRen.App.Tests.Jobs
             phone.Do("tap Search");
             phone.Do("wait Alvarez");
             Assert.DoesNotContain("Nowak", phone.Screen);
+            Assert.DoesNotContain("No Results", phone.Screen);
+
+            phone.Do("tap Filter");
+            phone.Do("type Dentist last name = Xyz");
+            phone.Do("tap Search");
+            Assert.Contains("Try changing your search criteria.", phone.Do("wait No Results"));
         }
 
         [Fact]

@@ -20,11 +20,13 @@ namespace SelveRen.App.Tests.Jobs
             phone.Do("tap Dental Care HMO");
             phone.Do("wait Ann Lee");
             Assert.Matches(@"Ann Lee\nDental Care HMO\nSR1001-50", phone.Screen);
+            Assert.Matches(@"\nID Card\n(.|\n)*\nAssigned Providers \(disabled\)\n(.|\n)*\nBilling \(disabled\)\n", phone.Screen);
 
             phone.Do("tap Select Coverage");
             phone.Do("tap Dental Select PPO");
             phone.Do("wait SR1001-00");
             Assert.Matches(@"Ann Lee\nDental Select PPO\nSR1001-00", phone.Screen);
+            Assert.DoesNotContain("(disabled)", phone.Screen);
         }
 
         [Fact]

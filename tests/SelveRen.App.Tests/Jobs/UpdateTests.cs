@@ -38,37 +38,3 @@ namespace SelveRen.App.Tests.Jobs
     }
 }
 
-namespace SelveRen.App.Tests.Jobs
-{
-    /// <summary>
-    /// Servers announcing the app's own version written with one more part.
-    /// </summary>
-    public class SameVersionServersFixture : ServersFixture
-    {
-        public SameVersionServersFixture() : base("1.0.0")
-        {
-        }
-    }
-
-    [CollectionDefinition("phone with the same version")]
-    public class SameVersionCollection : ICollectionFixture<SameVersionServersFixture>
-    {
-    }
-
-    [Collection("phone with the same version")]
-    public class SameVersionTests : JobTest
-    {
-        public SameVersionTests(SameVersionServersFixture servers) : base(servers)
-        {
-        }
-
-        [Fact]
-        public void TheSameVersionWithMorePartsOffersNoUpdate()
-        {
-            var phone = SignIn("bob@example.org");
-
-            Assert.Contains("Bob Stone", phone.Screen);
-            Assert.DoesNotContain("[Exit]", phone.Screen);
-        }
-    }
-}

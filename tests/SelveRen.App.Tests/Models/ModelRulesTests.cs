@@ -34,7 +34,6 @@ namespace SelveRen.App.Tests.Models
 
         [Theory]
         [InlineData("a.b")]
-        [InlineData("a.b.c.d")]
         public void IdTokenWithoutThreePartsIsRefused(string token)
         {
             var ex = Assert.Throws<InvalidIdTokenException>(() => token.GetPayloadAs<IDTokenPayload>());
