@@ -36,7 +36,7 @@ namespace SelveRen.App.Views
 
         protected override void OnAppearingAnimationBegin()
         {
-            base.OnAppearingAnimationEnd();
+            base.OnAppearingAnimationBegin();
 
             // Lays out the segmented control as the sheet begins appearing.
             FindDentistFilter.ForceSegmentedControlLayout();

@@ -17,6 +17,13 @@ namespace Java.IO
 
         public string AbsolutePath { get; }
     }
+
+    public class IOException : Exception
+    {
+        public IOException(string message, Exception cause) : base(message, cause)
+        {
+        }
+    }
 }
 
 namespace Java.Lang
@@ -269,6 +276,10 @@ namespace Android.Graphics
         {
             Png.WriteBlank(stream, Width, Height);
             return true;
+        }
+
+        public void Recycle()
+        {
         }
 
         public sealed class Config

@@ -95,7 +95,15 @@ namespace OkHttp
                 message.Headers.TryAddWithoutValidation(header.Key, header.Value);
             }
 
-            return new Response(OkHttpClient.Http.SendAsync(message).GetAwaiter().GetResult());
+            try
+            {
+                return new Response(OkHttpClient.Http.SendAsync(message).GetAwaiter().GetResult());
+            }
+            catch (HttpRequestException e)
+            {
+                // OkHttp reports a failed connection as an IOException.
+                throw new Java.IO.IOException(e.Message, e);
+            }
         }
     }
 

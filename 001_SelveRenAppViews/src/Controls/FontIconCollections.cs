@@ -557,9 +557,6 @@ namespace SelveRen.App.Views.Controls
 			collection.Add($"{prefix}-unlock-alt", '\uF13E');
 			collection.Add($"{prefix}-upload", '\uF093');
 			collection.Add($"{prefix}-user", '\uF007');
-            // "user-cog" and "users" map to the same character, U+F4FE. Values do not have to be
-            // unique, so both names draw the identical glyph. Changing one code point does not
-            // change the other.
             collection.Add($"{prefix}-user-cog", '\uF4FE');
             collection.Add($"{prefix}-user-circle", '\uF2BD');
             collection.Add($"{prefix}-user-md", '\uF0F0');
@@ -567,9 +564,7 @@ namespace SelveRen.App.Views.Controls
             collection.Add($"{prefix}-user-secret", '\uF21B');
             collection.Add($"{prefix}-user-times", '\uF235');
             collection.Add($"{prefix}-user-tie", '\uF508');
-            // This has the same value as "user-cog" above. Any reverse lookup from character to
-            // name is therefore ambiguous, and it returns whichever match is found first.
-            collection.Add($"{prefix}-users", '\uF4FE');
+            collection.Add($"{prefix}-users", '\uF0C0');
             collection.Add($"{prefix}-user-friends", '\uF500');
             collection.Add($"{prefix}-user-shield", '\uF505');
             collection.Add($"{prefix}-utensil-spoon", '\uF2E5');

@@ -36,9 +36,10 @@ namespace SelveRen.App.Views.Controls
 
         protected static void OnItemSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue != null && newValue is IEnumerable enumerable)
+            // A null list clears the children.
+            if (newValue == null || newValue is IEnumerable)
             {
-                (bindable as WrapView).PopulateWith(enumerable);
+                (bindable as WrapView).PopulateWith(newValue as IEnumerable);
             }
         }
 

@@ -35,7 +35,16 @@ namespace SelveRen.App.Droid.Renderers
                     httpRequest.AddHeader(addlHeader.Key, addlHeader.Value);
                 }
 
-                var httpResponse = Client.NewCall(httpRequest.Build()).Execute();
+                Response httpResponse;
+                try
+                {
+                    httpResponse = Client.NewCall(httpRequest.Build()).Execute();
+                }
+                catch (Java.IO.IOException)
+                {
+                    // No connection: the web view loads the resource itself and shows its own error.
+                    return base.ShouldInterceptRequest(view, request);
+                }
 
                 var response = new WebResourceResponse(
                     mimeType: httpResponse.Header("content-type"),

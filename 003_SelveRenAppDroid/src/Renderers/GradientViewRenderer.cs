@@ -21,7 +21,7 @@ namespace SelveRen.App.Droid.Renderers
         protected override void DispatchDraw(Canvas canvas)
         {
             // Above API 26 the gradient becomes the view background; 26 and below paint a shader
-            // straight onto the canvas before the children.
+            // straight onto the canvas. The children are drawn after either.
             if ((int)Build.VERSION.SdkInt > 26)
             {
                 var orientation = GradientDrawable.Orientation.TopBottom;
@@ -34,8 +34,11 @@ namespace SelveRen.App.Droid.Renderers
 
                 var gradient = new GradientDrawable(orientation, colors);
 
-                ViewCompat.SetBackground(this, gradient);
-                return;
+                // Set once: a new background invalidates the view, which would draw it again.
+                if (!(Background is GradientDrawable))
+                {
+                    ViewCompat.SetBackground(this, gradient);
+                }
             }
             else
             {

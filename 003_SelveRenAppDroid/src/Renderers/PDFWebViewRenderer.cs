@@ -16,6 +16,9 @@ namespace SelveRen.App.Droid.Renderers
         {
             base.OnElementChanged(e);
 
+            // A detached renderer has no element to load.
+            if (e.NewElement == null) return;
+
             SetupWebClient();
             SetupUri();
         }

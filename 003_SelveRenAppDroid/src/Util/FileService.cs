@@ -40,10 +40,10 @@ namespace SelveRen.App.Droid.Util
             cv.Put("_display_name", imageTitle);
             cv.Put(MediaStore.Images.ImageColumns.Description, description);
             cv.Put(MediaStore.Images.ImageColumns.MimeType, "image/png");
-            // One timestamp, in milliseconds since the epoch, fills both date columns so the added
-            // and taken times match.
+            // One timestamp fills both date columns so the added and taken times match: the added
+            // date in seconds since the epoch, the taken date in milliseconds.
             long current = JavaSystem.CurrentTimeMillis();
-            cv.Put(MediaStore.Images.ImageColumns.DateAdded, current);
+            cv.Put(MediaStore.Images.ImageColumns.DateAdded, current / 1000);
             cv.Put(MediaStore.Images.ImageColumns.DateTaken, current);
 
             // The gallery row is inserted first, and its returned URI is then opened to receive

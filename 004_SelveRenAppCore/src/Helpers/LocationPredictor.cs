@@ -21,7 +21,7 @@ namespace SelveRen.App.Core.Helpers
         }
 
         /// <summary>
-        /// A search with no match (which the autocomplete reports by throwing) gives no suggestions.
+        /// A failed search gives no suggestions.
         /// </summary>
         public async Task<IEnumerable<Prediction>> PredictAsync(string text)
         {

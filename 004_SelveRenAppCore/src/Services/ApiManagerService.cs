@@ -22,7 +22,7 @@ namespace SelveRen.App.Core.Services
         public IEnumerable<LanguageItem> GetLanguages()
         {
             // No starting capacity is given, so the backing array grows by doubling as entries are
-            // added: 4, 8, 16 and on up to 512, then 1024 once the 513th entry goes in. All 548
+            // added: 4, 8, 16 and on up to 512, then 1024 once the 513th entry goes in. All 547
             // entries end up in an array of 1024 slots.
             var list = new List<LanguageItem>();
 
@@ -308,7 +308,6 @@ namespace SelveRen.App.Core.Services
             list.Add(new LanguageItem() { Id = "KOK", Name = "Konkani" });
             list.Add(new LanguageItem() { Id = "KOR", Name = "Korean" });
             list.Add(new LanguageItem() { Id = "KOS", Name = "Kosraean" });
-            list.Add(new LanguageItem() { Id = "KOK", Name = "Konkani" });
             list.Add(new LanguageItem() { Id = "KPE", Name = "Kpelle" });
             list.Add(new LanguageItem() { Id = "KRO", Name = "Kru" });
             list.Add(new LanguageItem() { Id = "KUA", Name = "Kuanyama" });
@@ -603,7 +602,7 @@ namespace SelveRen.App.Core.Services
 
             // The concrete List is handed back typed as IEnumerable, so callers see only a
             // sequence in the order built above. The list is never empty, since every call adds
-            // the same 548 entries before returning.
+            // the same 547 entries before returning.
             return list;
         }
         #endregion

@@ -235,11 +235,11 @@ namespace SelveRen.App.Core.Services
             // out.
             if (WentOnSleep is DateTime sleepDateTime && DateTime.Now.Subtract(sleepDateTime) >= _sessionTimeout)
             {
-                TerminateSessionAsync("inactivity");
+                await TerminateSessionAsync("inactivity");
             }
             else if (IsAuthenticated && DateTimeOffset.Now >= Session.ExpiresOn - _sessionExpirationToleranceBorder)
             {
-                TerminateSessionAsync("session_expired");
+                await TerminateSessionAsync("session_expired");
             }
 
             // Cleared so that a later resume cannot reuse an old sleep time.

@@ -52,9 +52,10 @@ namespace SelveRen.App.Core.Services
 
             var status = result?.Status;
 
-            // Autocomplete treats anything but "OK" as failure, so no matches (ZERO_RESULTS)
-            // throws here, unlike geocoding.
-            if (status != "OK")
+            // ZERO_RESULTS is accepted, as in geocoding, so a search with no matches gives an
+            // empty prediction list.
+            if (status != "OK" &&
+                status != "ZERO_RESULTS")
             {
                 throw new Exception("Google Geocode Status: " + (status ?? "<null>"));
             }

@@ -125,7 +125,9 @@ namespace SelveRen.App.Core.Services
             }
             catch (Exception e)
             {
-                await pageDialogService.DisplayAlertAsync("Error", "An error occurred. Please try again later.", "OK");
+                // The failure may arrive off the UI thread, so the alert is posted to it.
+                await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
+                    await pageDialogService.DisplayAlertAsync("Error", "An error occurred. Please try again later.", "OK")).ConfigureAwait(false);
 
                 Telemetry.TrackError(e);
             }

@@ -288,6 +288,7 @@ namespace SelveRen.App.Core.ViewModels
             {
                 // NotSupportedException here means no installed app handled the directions
                 // request.
+                await SetIsBusy(false).ConfigureAwait(true);
                 await PageDialogService.DisplayAlertAsync("Error",
                     "There is no installed application to handle get directions request.", "OK");
             }

@@ -107,7 +107,8 @@ namespace SelveRen.App.Core.ViewModels
         {
             try
             {
-                MemberResponse memberResponse = await _apiManagerService.GetProfileAsync().ConfigureAwait(false);
+                // Resumes on the UI thread, where the bound State and Phone are set.
+                MemberResponse memberResponse = await _apiManagerService.GetProfileAsync().ConfigureAwait(true);
                 State.Value = memberResponse.MemberInfo.State;
                 // Phone preference is cell, then work, then home; home is used even when it is
                 // empty, which then fails the Required rule.

@@ -258,10 +258,11 @@ namespace SelveRen.App.Core.ViewModels
         
         private static DentistDetails MapDentistDetailsDTO(DentistDetailsDTO dentistDetails, string officeId)
         {
-            // Null when the provider has no office with this id; officeInfo is then null as well.
+            // Null when the provider has no office with this id; officeInfo is then null as well,
+            // and every day reads "Closed".
             var providerOffices = dentistDetails.GetOffice(officeId);
             var officeInfo = providerOffices?.OfficeInfo;
-            var daysAndHoursOfOperation = GetTimeForADay(officeInfo);
+            var daysAndHoursOfOperation = GetTimeForADay(officeInfo ?? new OfficeInfo());
 
             // Ranks primary 0, secondary 1, anything else 2, ignoring case. OrderBy is stable, so
             // equal ranks keep the service order. E.g. [Spanish secondary, English primary, French
@@ -279,12 +280,12 @@ namespace SelveRen.App.Core.ViewModels
                                                   .Select(l => l.LanguageName);
 
             // Uses the languages of the first provider office whose id matches, ranked the same
-            // way as the provider languages.
+            // way as the provider languages; none when no office matches or it has no list.
             var officeLanguages = dentistDetails.ProviderOffices
                                                 .Where(x => x.OfficeInfo.OfficeId == officeId)
                                                 .Select(p => p.ProviderOfficeLanguages)
                                                 ?.FirstOrDefault()
-                                                .OrderBy(o =>
+                                                ?.OrderBy(o =>
                                                 {
                                                     switch (o.LanguageUse.ToLowerInvariant())
                                                     {
@@ -306,7 +307,7 @@ namespace SelveRen.App.Core.ViewModels
                 DaysAndHoursOfOperation = daysAndHoursOfOperation,
                 TodayDaysAndHoursOfOperation = daysAndHoursOfOperation[DateTime.Today.DayOfWeek],
                 WebAddressURL = dentistDetails.GetAWebAddressUrl(),
-                OfficeLanguages = string.Join(", ", officeLanguages),
+                OfficeLanguages = string.Join(", ", officeLanguages ?? Enumerable.Empty<string>()),
                 ProviderLanguages = string.Join(", ", providerLanguages ?? Enumerable.Empty<string>()),
                 SpecialNeeds = !string.IsNullOrEmpty(dentistDetails.GetSpecialNeeds()),
                 PublicTransportationAvailable = dentistDetails.GetAvailablePublicTransportation(),

@@ -97,6 +97,7 @@ namespace SelveRen.App.Core.ViewModels
             {
                 // Having no coverage is reported as its own alert rather than through
                 // HandleException. DependentsItems keeps its previous value.
+                await SetIsBusy(false).ConfigureAwait(false);
                 await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
                 {
                     await PageDialogService.DisplayAlertAsync("No Coverage", "You don't have any coverages", "OK").ConfigureAwait(false);

@@ -32,12 +32,12 @@ namespace SelveRen.App.Core.ViewModels
 
             var parameters = new NavigationParameters { { "filter", filter } };
 
-            await SetIsBusy(false).ConfigureAwait(true);
-
             await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
             {
                 await NavigationService.NavigateAsync(Routes.DentistsPageFindDentistFlow, parameters).ConfigureAwait(false);
             }).ConfigureAwait(false);
+
+            await SetIsBusy(false).ConfigureAwait(true);
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading.Tasks;
 using SelveRen.App.Abstractions.Configuration;
 using SelveRen.App.Core.RestClient;
+using SelveRen.App.Core.Services;
 using SelveRen.App.Models.Exceptions;
 using Xunit;
 
@@ -49,7 +50,9 @@ namespace SelveRen.App.Tests.Core
                 _requests.Add(context.Request);
                 var failing = context.Request.Url.AbsolutePath.EndsWith("/missing");
                 context.Response.StatusCode = failing ? 404 : 200;
-                var body = Encoding.UTF8.GetBytes(failing ? "{\"errorMessage\":\"not here\"}" : $"{{\"query\":\"{context.Request.Url.Query}\"}}");
+                var body = Encoding.UTF8.GetBytes(failing ? "{\"errorMessage\":\"not here\"}"
+                    : context.Request.Url.AbsolutePath.EndsWith("/autocomplete/json") ? "{\"status\":\"ZERO_RESULTS\",\"predictions\":[]}"
+                    : $"{{\"query\":\"{context.Request.Url.Query}\"}}");
                 if (context.Request.HttpMethod != "HEAD")
                 {
                     context.Response.OutputStream.Write(body, 0, body.Length);
@@ -59,12 +62,16 @@ namespace SelveRen.App.Tests.Core
             }
         }
 
-        private Abstractions.RestClient.IRestClient Client(string token)
+        private IConfiguration Configuration()
         {
             var builder = new ConfigurationBuilder();
             builder.Add("googlemapsapi_url", _address);
-            return new RestClientFactory(builder.Build()).GetClient("GoogleMapsApi", token);
+            builder.Add("googlemapsapi_key", "k");
+            return builder.Build();
         }
+
+        private Abstractions.RestClient.IRestClient Client(string token) =>
+            new RestClientFactory(Configuration()).GetClient("GoogleMapsApi", token);
 
         private class Echo
         {
@@ -99,6 +106,15 @@ namespace SelveRen.App.Tests.Core
             Assert.Equal("{\"errorMessage\":\"not here\"}", ex.Message);
             await Assert.ThrowsAsync<RestClientException>(() => Client("t").HeadAsync("missing", null));
             Assert.Null(await Client("t").HeadAsync("present", null));
+        }
+
+        [Fact]
+        public async Task AnAutocompleteWithNoMatchGivesNoPredictions()
+        {
+            var configuration = Configuration();
+            var predictions = await new GoogleApiService(configuration, new RestClientFactory(configuration)).AutoCompleteAsync("Atlantis");
+
+            Assert.Empty(predictions);
         }
 
         public void Dispose() => _listener.Close();

@@ -115,7 +115,9 @@ namespace SelveRen.App.Views.CustomControls.ExpandableCollectionView
 
             if (e.OldItems != null)
             {
-                _stack.Children.RemoveAt(e.OldStartingIndex);
+                // One child is removed per old item, all from the same starting index.
+                for (int i = 0; i < e.OldItems.Count; i++)
+                    _stack.Children.RemoveAt(e.OldStartingIndex);
 
                 updateLayout = true;
             }

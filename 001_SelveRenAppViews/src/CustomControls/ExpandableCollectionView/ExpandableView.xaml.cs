@@ -93,7 +93,8 @@ namespace SelveRen.App.Views.CustomControls.ExpandableCollectionView
 
         private void OnFonticonTapped(object sender, EventArgs e)
         {
-            // A chevron tap raises HeaderTapped too, then toggles.
+            // A chevron tap raises FonticonTapped and HeaderTapped too, then toggles.
+            FonticonTapped?.Invoke(this, e);
             HeaderTapped?.Invoke(this, e);
             IsExpanded = !IsExpanded;
         }

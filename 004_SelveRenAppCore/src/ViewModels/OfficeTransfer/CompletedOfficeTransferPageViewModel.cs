@@ -101,10 +101,10 @@ namespace SelveRen.App.Core.ViewModels.OfficeTransfer
                 OfficeTransferProvider = parameters.GetValue<OfficeTransferProvider>("officeTransferProvider");
             }
 
-            // This call is not awaited, so data loading and its alerts continue after this method
-            // returns.
-            this.InitializeDataAsync();
+            // Busy is cleared before the loader runs, which sets it again itself. The call is not
+            // awaited, so data loading and its alerts continue after this method returns.
             SetIsBusy(false);
+            this.InitializeDataAsync();
         }
 
         private async Task InitializeDataAsync()
