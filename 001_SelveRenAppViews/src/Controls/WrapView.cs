@@ -36,11 +36,8 @@ namespace SelveRen.App.Views.Controls
 
         protected static void OnItemSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            // A null list clears the children.
-            if (newValue == null || newValue is IEnumerable)
-            {
-                (bindable as WrapView).PopulateWith(newValue as IEnumerable);
-            }
+            // ItemsSource is typed IEnumerable, so the value is a list or null; null clears the children.
+            (bindable as WrapView).PopulateWith(newValue as IEnumerable);
         }
 
         /// <summary>
