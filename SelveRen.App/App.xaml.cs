@@ -51,7 +51,7 @@ namespace SelveRen.App
             TelemetryHelper.RegisterTelemetryProviders();
             InitializeComponent();
 
-            await NavigationService.NavigateAsync(Routes.ExtendedLaunchScreenPage ?? "");
+            await NavigationService.NavigateAsync(Routes.ExtendedLaunchScreenPage);
         }
 
         protected override void RegisterTypes(IContainerRegistry containerRegistry)

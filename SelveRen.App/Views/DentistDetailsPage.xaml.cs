@@ -35,8 +35,6 @@ namespace SelveRen.App.Views
             InitializeComponent();
             HandicapBadges.ItemTemplate = new HandicapBadgeTemplateSelector(this);
 
-            var size = Device.GetNamedSize(NamedSize.Large, typeof(Label));
-
             var latitude = 34.0636581;
             var longitude = -118.3459289;
             var distance = 20.0;
@@ -160,11 +158,11 @@ namespace SelveRen.App.Views
         }
 
         /// <summary>
-        /// Assumes the view model's command is a Command and that a view model is already bound.
+        /// Assumes that a view model is already bound.
         /// </summary>
         private void ExecuteNavigateToOfficeTransferCommand(DentistDetails dentistDetails)
         {
-            ((Command)_viewModel.NavigateToOfficeTransferCommand).Execute(dentistDetails);
+            _viewModel.NavigateToOfficeTransferCommand.Execute(dentistDetails);
         }
         #endregion
 

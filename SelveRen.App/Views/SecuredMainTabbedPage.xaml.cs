@@ -12,10 +12,10 @@ namespace SelveRen.App.Views
 		{
 			InitializeComponent();
 
-			PropertyChanging += NonSecuredMainTabbedPage_PropertyChanging;
+			PropertyChanging += SecuredMainTabbedPage_PropertyChanging;
 		}
 
-		private void NonSecuredMainTabbedPage_PropertyChanging(object sender, PropertyChangingEventArgs e)
+		private void SecuredMainTabbedPage_PropertyChanging(object sender, PropertyChangingEventArgs e)
 		{
 			// PropertyChanging fires before the switch, so CurrentPage is still the tab being
 			// left; every tab must be a CustomNavigationPage or this cast throws.

@@ -15,7 +15,7 @@ namespace SelveRen.App.Views.CustomControls.ExpandableCollectionView
         /// The callback runs only when the value actually changes, so setting the same value again
         /// starts no animation. The animation task is not awaited.
         /// </summary>
-        public static readonly BindableProperty IsExpandedProperty = BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(CollectionView), false, BindingMode.OneWay, null, (b, o, n) => (b as ExpandableView).Toggle((bool)n));
+        public static readonly BindableProperty IsExpandedProperty = BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(ExpandableView), false, BindingMode.OneWay, null, (b, o, n) => (b as ExpandableView).Toggle((bool)n));
 
         public event EventHandler HeaderTapped;
 

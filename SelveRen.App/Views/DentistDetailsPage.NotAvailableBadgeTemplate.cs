@@ -6,7 +6,7 @@ namespace SelveRen.App.Views
 {
 	public partial class DentistDetailsPage : ContentPage
 	{
-		private sealed partial class HandicapBadgeTemplate
+		private sealed partial class NotAvailableHandicapBadgeTemplate
 		{
 			internal object[] parentValues;
 
@@ -50,17 +50,17 @@ namespace SelveRen.App.Views
 				description.SetBinding(Label.TextProperty, "Description");
 				content.Children.Add(description);
 
-				var closeIcon = new FontIcon
+				var crossIcon = new FontIcon
 				{
 					Margin = new Thickness(0.0, 3.0, 0.0, 0.0),
 					FontSize = 14.0,
 					TextColor = Color.Gray,
 					VerticalTextAlignment = TextAlignment.Center
 				};
-				// Set once rather than bound, so every row shows the same close mark whatever the
+				// Set once rather than bound, so every row shows the same cross mark whatever the
 				// item.
-				closeIcon.SetValue(FontIcon.IconProperty, "fal-times");
-				content.Children.Add(closeIcon);
+				crossIcon.SetValue(FontIcon.IconProperty, "fal-times");
+				content.Children.Add(crossIcon);
 
 				frame.Content = content;
 				layout.Children.Add(frame);

@@ -5,7 +5,7 @@ namespace SelveRen.App.Views
 {
 	public partial class DentistDetailsPage : ContentPage
 	{
-		private sealed partial class w
+		private sealed partial class UnknownHandicapBadgeTemplate
 		{
 			/// <summary>
 			/// Builds a fresh badge tree on every call, so each item gets its own views. The icon
@@ -23,24 +23,24 @@ namespace SelveRen.App.Views
 				// or hold a different type.
 				frame.Style = (Style)Application.Current.Resources["HandicapBadgeFrameStyle"];
 
-				StackLayout cachedLayout = new StackLayout();
-				cachedLayout.Margin = new Thickness(12.0, 4.0);
-				cachedLayout.Orientation = StackOrientation.Horizontal;
-				cachedLayout.Spacing = 5.0;
+				StackLayout content = new StackLayout();
+				content.Margin = new Thickness(12.0, 4.0);
+				content.Orientation = StackOrientation.Horizontal;
+				content.Spacing = 5.0;
 
 				FontIcon icon = new FontIcon();
 				icon.SetValue(Label.FontSizeProperty, 14.0);
 				icon.SetBinding(FontIcon.IconProperty, "Icon");
 				icon.TextColor = (Color)Application.Current.Resources["PrimaryColor"];
 				icon.SetValue(Label.VerticalTextAlignmentProperty, TextAlignment.Center);
-				cachedLayout.Children.Add(icon);
+				content.Children.Add(icon);
 
 				Label label = new Label();
 				label.Style = (Style)Application.Current.Resources["HandicapBadgeLabelStyle"];
 				label.SetBinding(Label.TextProperty, "Description");
-				cachedLayout.Children.Add(label);
+				content.Children.Add(label);
 
-				frame.Content = cachedLayout;
+				frame.Content = content;
 				stackLayout.Children.Add(frame);
 				return stackLayout;
 			}

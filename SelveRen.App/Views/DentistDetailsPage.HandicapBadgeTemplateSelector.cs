@@ -18,8 +18,8 @@ namespace SelveRen.App.Views
 			public HandicapBadgeTemplateSelector(DentistDetailsPage page)
 			{
 				_available = page.CreateHandicapBadgeTemplate();
-				_notAvailable = new DataTemplate(() => new HandicapBadgeTemplate { parentValues = new object[] { page } }.LoadDataTemplate());
-				_unknown = new DataTemplate(() => new w().LoadDataTemplate());
+				_notAvailable = new DataTemplate(() => new NotAvailableHandicapBadgeTemplate { parentValues = new object[] { page } }.LoadDataTemplate());
+				_unknown = new DataTemplate(() => new UnknownHandicapBadgeTemplate().LoadDataTemplate());
 			}
 
 			protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
