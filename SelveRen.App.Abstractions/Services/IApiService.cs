@@ -26,11 +26,7 @@ namespace SelveRen.App.Abstractions.Services
         /// </summary>
         Task<IDCard> GetIDCardAsync(string memberId, string memberCoverageId, DateTime effectiveDate, DateTime expirationDate);
         Task<DependentsResponse> GetDependentsAsync(string memberId, string coverageId, DateTime effectiveDate, DateTime expirationDate);
-        /// <summary>
-        /// Qualified with Models.Service to choose that namespace's Coverage among the imported
-        /// ones.
-        /// </summary>
-        Task<IEnumerable<SelveRen.App.Models.Service.Coverage>> GetActiveCoveragesAsync(string memberId);
+        Task<IEnumerable<Coverage>> GetActiveCoveragesAsync(string memberId);
         Task<bool> CheckAvailableBenefitsAsync(string basePlanId, string memberCoverageId);
         Task<ContentResponse> GetBenefitDocumentAsync(string basePlanId, string memberCoverageId);
         Task<MobileConfigDto> GetLatestVersionAsync();
