@@ -26,19 +26,19 @@ namespace SelveRen.App.Droid.Renderers
             if(rule != null)
             {
                 request.RequestHeaders.Add(rule.HeaderName, rule.HeaderValue);
-                OkHttpClient Client = new OkHttpClient();
+                OkHttpClient client = new OkHttpClient();
 
                 var httpRequest = new OkHttp.Request.Builder().Url(request.Url.ToString()).AddHeader(rule.HeaderName, rule.HeaderValue);
 
-                foreach(var addlHeader in request.RequestHeaders)
+                foreach(var additionalHeader in request.RequestHeaders)
                 {
-                    httpRequest.AddHeader(addlHeader.Key, addlHeader.Value);
+                    httpRequest.AddHeader(additionalHeader.Key, additionalHeader.Value);
                 }
 
                 Response httpResponse;
                 try
                 {
-                    httpResponse = Client.NewCall(httpRequest.Build()).Execute();
+                    httpResponse = client.NewCall(httpRequest.Build()).Execute();
                 }
                 catch (Java.IO.IOException)
                 {

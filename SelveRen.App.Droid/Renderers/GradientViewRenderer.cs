@@ -22,7 +22,7 @@ namespace SelveRen.App.Droid.Renderers
         {
             // Above API 26 the gradient becomes the view background; 26 and below paint a shader
             // straight onto the canvas. The children are drawn after either.
-            if ((int)Build.VERSION.SdkInt > 26)
+            if (Build.VERSION.SdkInt > BuildVersionCodes.O)
             {
                 var orientation = GradientDrawable.Orientation.TopBottom;
                 // With TopBottom, the first color sits at the top, so the order here matters.

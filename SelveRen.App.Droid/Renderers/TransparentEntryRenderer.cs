@@ -56,7 +56,7 @@ namespace SelveRen.App.Droid.Renderers
 
         private void UpdateTextColor()
         {
-            (Control as TextView)?.SetTextColor(Element.IsEnabled ? Element.TextColor.ToAndroid() : Element.DisabledTextColor.ToAndroid());
+            Control?.SetTextColor(Element.IsEnabled ? Element.TextColor.ToAndroid() : Element.DisabledTextColor.ToAndroid());
         }
     }
 }

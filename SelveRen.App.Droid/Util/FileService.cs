@@ -37,7 +37,7 @@ namespace SelveRen.App.Droid.Util
             ContentResolver cr = CrossCurrentActivity.Current.Activity.ContentResolver;
             ContentValues cv = new ContentValues();
             cv.Put(MediaStore.MediaColumns.Title, imageTitle);
-            cv.Put("_display_name", imageTitle);
+            cv.Put(MediaStore.MediaColumns.DisplayName, imageTitle);
             cv.Put(MediaStore.Images.ImageColumns.Description, description);
             cv.Put(MediaStore.Images.ImageColumns.MimeType, "image/png");
             // One timestamp fills both date columns so the added and taken times match: the added
@@ -49,9 +49,9 @@ namespace SelveRen.App.Droid.Util
             // The gallery row is inserted first, and its returned URI is then opened to receive
             // the image bytes.
             var imageUri = cr.Insert(MediaStore.Images.Media.ExternalContentUri, cv);
-            using (var outstrem = cr.OpenOutputStream(imageUri))
+            using (var outputStream = cr.OpenOutputStream(imageUri))
             {
-                outstrem.Write(source, 0, source.Length);
+                outputStream.Write(source, 0, source.Length);
             }
         }
 

@@ -14,9 +14,9 @@ namespace SelveRen.App.Droid.Util
     {
         private readonly IConfiguration _configuration;
 
-        public FlurryTelemetryProvider(IConfiguration configurtion)
+        public FlurryTelemetryProvider(IConfiguration configuration)
         {
-            _configuration = configurtion;
+            _configuration = configuration;
         }
 
         public string Type => "Flurry";

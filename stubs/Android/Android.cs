@@ -55,6 +55,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        O = 26,
         Q = 29
     }
 
@@ -220,6 +221,7 @@ namespace Android.Provider
         public static class MediaColumns
         {
             public const string Title = "title";
+            public const string DisplayName = "_display_name";
         }
 
         public static class Images
