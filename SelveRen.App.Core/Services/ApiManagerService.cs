@@ -1,610 +1,188 @@
+using SelveRen.App.Abstractions.Configuration;
 using SelveRen.App.Abstractions.Services;
+using SelveRen.App.Abstractions.Util;
 using SelveRen.App.Models;
+using SelveRen.App.Models.Exceptions;
+using SelveRen.App.Models.Service;
+using SelveRen.App.Models.Service.GoogleMaps;
+using System;
 using System.Collections.Generic;
-using SelveRen.App.Models;
-using Newtonsoft.Json;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace SelveRen.App.Core.Services
 {
     /// <summary>
-    /// The api manager service.
+    /// Calls the member API for the signed-in member and the selected coverage, caching what the
+    /// screens read again and again.
     /// </summary>
     public partial class ApiManagerService : IApiManagerService
     {
-        #region -- Methods implementation --
+        private readonly IApiService _apiService;
+        private readonly IGoogleApiService _googleApiService;
+        private readonly ICache _cache;
+        private readonly IUserContext _userContext;
+        private readonly IConfiguration _configuration;
+
+        public ApiManagerService(IApiService apiService, IGoogleApiService googleApiService, ICache cache, IUserContext userContext, IConfiguration configuration)
+        {
+            _apiService = apiService;
+            _googleApiService = googleApiService;
+            _cache = cache;
+            _userContext = userContext;
+            _configuration = configuration;
+        }
+
+        private string MemberId => string.IsNullOrEmpty(_userContext.MemberId) ? throw new NoMemberException() : _userContext.MemberId;
+
+        private MemberCoverage SelectedCoverage => _userContext.SelectedMemberCoverage ?? throw new NoCoverageException();
+
+        public Task<MemberResponse> GetProfileAsync() =>
+            _cache.GetOrFetch($"GetProfile:{MemberId}", () => _apiService.GetProfileAsync(MemberId));
+
+        public async Task<IEnumerable<Dependent>> GetDependentsAsync()
+        {
+            var coverage = SelectedCoverage;
+            var response = await _cache.GetOrFetch(
+                $"GetDependents:{MemberId}:{coverage.MemberCoverageId}",
+                () => _apiService.GetDependentsAsync(MemberId, coverage.MemberCoverageId, coverage.EffectiveDate, coverage.ExpirationDate)).ConfigureAwait(false);
+            return response?.Results;
+        }
 
         /// <summary>
-        /// Builds the full set of languages a member can choose from, as pairs of an Id code and a
-        /// display Name. A new list and new items are made on every call and nothing is cached, so
-        /// a caller that sorts, filters or edits the result changes only its own copy. Later calls
-        /// always start again from the entries below.
+        /// Null when the coverage's base plan has no benefits document.
         /// </summary>
-        public IEnumerable<LanguageItem> GetLanguages()
+        public async Task<string> GetBenefitsUrlAsync()
         {
-            // No starting capacity is given, so the backing array grows by doubling as entries are
-            // added: 4, 8, 16 and on up to 512, then 1024 once the 513th entry goes in. All 547
-            // entries end up in an array of 1024 slots.
-            var list = new List<LanguageItem>();
+            var memberCoverageId = SelectedCoverage.MemberCoverageId;
+            var basePlanId = await GetBasePlanIdAsync().ConfigureAwait(false);
+            if (string.IsNullOrEmpty(basePlanId) || !await _apiService.CheckAvailableBenefitsAsync(basePlanId, memberCoverageId).ConfigureAwait(false))
+            {
+                return null;
+            }
 
-            // The order of these Add calls is the order the caller receives, because nothing here
-            // sorts the list. To move an entry in the picker, move its line. Id values are plain
-            // strings, and C# string equality is case-sensitive by default, so any code that
-            // matches a stored Id against this list must use the same letters and case as written
-            // here.
-            list.Add(new LanguageItem() { Id = "ACE", Name = "Achinese" });
-            list.Add(new LanguageItem() { Id = "ACH", Name = "Acoli" });
-            list.Add(new LanguageItem() { Id = "ADA", Name = "Adangme" });
-            list.Add(new LanguageItem() { Id = "ABK", Name = "Abkhazian" });
-            list.Add(new LanguageItem() { Id = "ADY", Name = "Adyghe; Adygei" });
-            list.Add(new LanguageItem() { Id = "AAR", Name = "Afar" });
-            list.Add(new LanguageItem() { Id = "AFH", Name = "Afrihili (Artificial Language)" });
-            list.Add(new LanguageItem() { Id = "AFR", Name = "Afrikaans" });
-            list.Add(new LanguageItem() { Id = "AFA", Name = "Afro-Asiatic (other)" });
-            list.Add(new LanguageItem() { Id = "AIN", Name = "Ainu" });
-            list.Add(new LanguageItem() { Id = "AKA", Name = "Akan" });
-            list.Add(new LanguageItem() { Id = "AKK", Name = "Akkadian" });
-            list.Add(new LanguageItem() { Id = "ALB", Name = "Albanian" });
-            // Some languages appear twice under two different codes, and one of the two names ends
-            // in "(T)". Both entries are returned and shown as separate choices, and the code
-            // chosen is the one on the selected line.
-            list.Add(new LanguageItem() { Id = "SQI", Name = "Albanian (T)" });
-            list.Add(new LanguageItem() { Id = "ALE", Name = "Aleut" });
-            list.Add(new LanguageItem() { Id = "ALG", Name = "Algonquian languages" });
-            list.Add(new LanguageItem() { Id = "AJM", Name = "Aljamia" });
-            list.Add(new LanguageItem() { Id = "TUT", Name = "Altaic(other)" });
-            list.Add(new LanguageItem() { Id = "ASI", Name = "American Sign" });
-            list.Add(new LanguageItem() { Id = "AMH", Name = "Amharic" });
-            list.Add(new LanguageItem() { Id = "ANP", Name = "Angika" });
-            list.Add(new LanguageItem() { Id = "APA", Name = "Apache languages" });
-            list.Add(new LanguageItem() { Id = "ARA", Name = "Arabic" });
-            list.Add(new LanguageItem() { Id = "ARG", Name = "Aragonese" });
-            list.Add(new LanguageItem() { Id = "ARC", Name = "Aramic" });
-            list.Add(new LanguageItem() { Id = "ARP", Name = "Arapaho" });
-            list.Add(new LanguageItem() { Id = "ARN", Name = "Araucanian" });
-            list.Add(new LanguageItem() { Id = "ARW", Name = "Arawak" });
-            list.Add(new LanguageItem() { Id = "ARM", Name = "Armenian" });
-            list.Add(new LanguageItem() { Id = "HYE", Name = "Armenian (T)" });
-            list.Add(new LanguageItem() { Id = "RUP", Name = "Aromanian; Arumanian; Macedo-Romanian" });
-            list.Add(new LanguageItem() { Id = "ART", Name = "Artificial (other)" });
-            list.Add(new LanguageItem() { Id = "ASM", Name = "Assamese" });
-            list.Add(new LanguageItem() { Id = "AST", Name = "Asturian; Bable; Leonese; Asturleonese" });
-            list.Add(new LanguageItem() { Id = "ATH", Name = "Athapascan languages" });
-            list.Add(new LanguageItem() { Id = "AUS", Name = "Australian languages" });
-            list.Add(new LanguageItem() { Id = "MAP", Name = "Austronesian(other)" });
-            list.Add(new LanguageItem() { Id = "AVA", Name = "Avaric" });
-            list.Add(new LanguageItem() { Id = "AVE", Name = "Avestan" });
-            list.Add(new LanguageItem() { Id = "AWA", Name = "Awadhi" });
-            list.Add(new LanguageItem() { Id = "AYM", Name = "Aymara" });
-            list.Add(new LanguageItem() { Id = "AZE", Name = "Azerbaijani" });
-            list.Add(new LanguageItem() { Id = "NAH", Name = "Aztec" });
-            list.Add(new LanguageItem() { Id = "BAN", Name = "Balinese" });
-            list.Add(new LanguageItem() { Id = "BAT", Name = "Baltic (other)" });
-            list.Add(new LanguageItem() { Id = "BAL", Name = "Baluchi" });
-            list.Add(new LanguageItem() { Id = "BAM", Name = "Bambara" });
-            list.Add(new LanguageItem() { Id = "BAI", Name = "Bamileke languages" });
-            list.Add(new LanguageItem() { Id = "BAD", Name = "Banda" });
-            list.Add(new LanguageItem() { Id = "BNT", Name = "Bantu languages" });
-            list.Add(new LanguageItem() { Id = "BAS", Name = "Basa" });
-            list.Add(new LanguageItem() { Id = "BAK", Name = "Bashkir" });
-            list.Add(new LanguageItem() { Id = "BAQ", Name = "Basque" });
-            list.Add(new LanguageItem() { Id = "EUS", Name = "Basque (T)" });
-            list.Add(new LanguageItem() { Id = "BTK", Name = "Batak languages" });
-            list.Add(new LanguageItem() { Id = "BEJ", Name = "Beja" });
-            list.Add(new LanguageItem() { Id = "BEM", Name = "Bemba" });
-            list.Add(new LanguageItem() { Id = "BEN", Name = "Bengali" });
-            list.Add(new LanguageItem() { Id = "BER", Name = "Berber languages" });
-            list.Add(new LanguageItem() { Id = "BHO", Name = "Bhojpuri" });
-            list.Add(new LanguageItem() { Id = "BIH", Name = "Bihari languages" });
-            list.Add(new LanguageItem() { Id = "BIK", Name = "Bikol" });
-            list.Add(new LanguageItem() { Id = "BIN", Name = "Bini" });
-            list.Add(new LanguageItem() { Id = "BIS", Name = "Bislama" });
-            list.Add(new LanguageItem() { Id = "BYN", Name = "Blin; Bilin" });
-            list.Add(new LanguageItem() { Id = "ZBL", Name = "Blissymbols; Blissymbolics; Bliss" });
-            // The "&#229;" in this name is kept as those literal characters, because a C# string
-            // literal does not turn HTML character references into letters. Any decoding is left
-            // to whatever displays or stores the name.
-            list.Add(new LanguageItem() { Id = "NOB", Name = "Bokm&#229;l, Norwegian; Norwegian Bokm&#229;l" });
-            list.Add(new LanguageItem() { Id = "BOS", Name = "Bosnian" });
-            list.Add(new LanguageItem() { Id = "BRA", Name = "Braj" });
-            list.Add(new LanguageItem() { Id = "BRE", Name = "Breton" });
-            list.Add(new LanguageItem() { Id = "BUG", Name = "Buginese" });
-            list.Add(new LanguageItem() { Id = "BUL", Name = "Bulgarian" });
-            list.Add(new LanguageItem() { Id = "BUA", Name = "Buriat" });
-            list.Add(new LanguageItem() { Id = "BUR", Name = "Burmese" });
-            list.Add(new LanguageItem() { Id = "MYA", Name = "Burmese (T)" });
-            list.Add(new LanguageItem() { Id = "BEL", Name = "Byelorussian" });
-            list.Add(new LanguageItem() { Id = "CAD", Name = "Caddo" });
-            list.Add(new LanguageItem() { Id = "Cab", Name = "Cambodian" });
-            list.Add(new LanguageItem() { Id = "CAN", Name = "Cantonese" });
-            list.Add(new LanguageItem() { Id = "CAR", Name = "Carib" });
-            list.Add(new LanguageItem() { Id = "CAT", Name = "Catalan" });
-            list.Add(new LanguageItem() { Id = "CAU", Name = "Caucasian (other)" });
-            list.Add(new LanguageItem() { Id = "CEB", Name = "Cebuano" });
-            list.Add(new LanguageItem() { Id = "CEL", Name = "Celtic languages" });
-            list.Add(new LanguageItem() { Id = "CAI", Name = "Central American Indian (other)" });
-            list.Add(new LanguageItem() { Id = "KHM", Name = "Central Khmer" });
-            list.Add(new LanguageItem() { Id = "CHG", Name = "Chagatai" });
-            list.Add(new LanguageItem() { Id = "CMC", Name = "Chamic languages" });
-            list.Add(new LanguageItem() { Id = "CHA", Name = "Chamorro" });
-            list.Add(new LanguageItem() { Id = "CHE", Name = "Chechen" });
-            list.Add(new LanguageItem() { Id = "CHR", Name = "Cherokee" });
-            list.Add(new LanguageItem() { Id = "CHY", Name = "Cheyenne" });
-            list.Add(new LanguageItem() { Id = "CHB", Name = "Chibcha" });
-            list.Add(new LanguageItem() { Id = "CHI", Name = "Chinese" });
-            list.Add(new LanguageItem() { Id = "ZHO", Name = "Chinese (T)" });
-            list.Add(new LanguageItem() { Id = "CHN", Name = "Chinook jargon" });
-            list.Add(new LanguageItem() { Id = "CHP", Name = "Chipewyan; Dene Suline" });
-            list.Add(new LanguageItem() { Id = "CHO", Name = "Choctaw" });
-            list.Add(new LanguageItem() { Id = "CHU", Name = "Church Slavic" });
-            list.Add(new LanguageItem() { Id = "CHK", Name = "Chuukese" });
-            list.Add(new LanguageItem() { Id = "CHV", Name = "Chuvash" });
-            list.Add(new LanguageItem() { Id = "NWC", Name = "Classical Newari; Old Newari; Classical Nepal Bhasa" });
-            list.Add(new LanguageItem() { Id = "SYC", Name = "Classical Syriac" });
-            list.Add(new LanguageItem() { Id = "COP", Name = "Coptic" });
-            list.Add(new LanguageItem() { Id = "COR", Name = "Cornish" });
-            list.Add(new LanguageItem() { Id = "COS", Name = "Corsican" });
-            list.Add(new LanguageItem() { Id = "CRE", Name = "Cree" });
-            list.Add(new LanguageItem() { Id = "MUS", Name = "Creek" });
-            list.Add(new LanguageItem() { Id = "CRP", Name = "Creoles and Pidgins (other)" });
-            list.Add(new LanguageItem() { Id = "CPE", Name = "Creoles and Pidgins, English-based(other)" });
-            list.Add(new LanguageItem() { Id = "CPF", Name = "Creoles and Pidgins, French-based(other)" });
-            list.Add(new LanguageItem() { Id = "CPP", Name = "Creoles and Pidgins, Portuguese-based(other)" });
-            list.Add(new LanguageItem() { Id = "CRH", Name = "Crimean Tatar; Crimean Turkish" });
-            list.Add(new LanguageItem() { Id = "HRV", Name = "Croatian" });
-            list.Add(new LanguageItem() { Id = "CRO", Name = "Croatian" });
-            list.Add(new LanguageItem() { Id = "CUS", Name = "Cushitic (other)" });
-            list.Add(new LanguageItem() { Id = "CZE", Name = "Czech" });
-            list.Add(new LanguageItem() { Id = "CES", Name = "Czech (T)" });
-            list.Add(new LanguageItem() { Id = "Dak", Name = "Dakota" });
-            list.Add(new LanguageItem() { Id = "DAN", Name = "Danish" });
-            list.Add(new LanguageItem() { Id = "DAR", Name = "Dargwa" });
-            // Not every entry names a language. DTO, and others further down such as ZXX, NVD, UTR
-            // and UND, describe a state of the data instead. They are added and returned like any
-            // other entry, so a member can select them.
-            list.Add(new LanguageItem() { Id = "DTO", Name = "Default to 0" });
-            list.Add(new LanguageItem() { Id = "DEL", Name = "Delaware" });
-            list.Add(new LanguageItem() { Id = "DIN", Name = "Dinka" });
-            list.Add(new LanguageItem() { Id = "DIV", Name = "Divehi; Dhivehi; Maldivian" });
-            list.Add(new LanguageItem() { Id = "DOI", Name = "Dogri" });
-            list.Add(new LanguageItem() { Id = "DGR", Name = "Dogrib" });
-            list.Add(new LanguageItem() { Id = "DRA", Name = "Dravidian (other)" });
-            list.Add(new LanguageItem() { Id = "DUA", Name = "Duala" });
-            list.Add(new LanguageItem() { Id = "DUT", Name = "Dutch" });
-            list.Add(new LanguageItem() { Id = "DUM", Name = "Dutch,Middle(ca.1050-1350)" });
-            list.Add(new LanguageItem() { Id = "NLD", Name = "Dutch; Flemish (T)" });
-            list.Add(new LanguageItem() { Id = "DYU", Name = "Dyula" });
-            list.Add(new LanguageItem() { Id = "DZO", Name = "Dzongkha" });
-            list.Add(new LanguageItem() { Id = "FRS", Name = "Eastern Frisian" });
-            list.Add(new LanguageItem() { Id = "EFI", Name = "Efik" });
-            list.Add(new LanguageItem() { Id = "EGY", Name = "Egyptian" });
-            list.Add(new LanguageItem() { Id = "EKA", Name = "Ekajuk" });
-            list.Add(new LanguageItem() { Id = "ELX", Name = "Elamite" });
-            list.Add(new LanguageItem() { Id = "ENG", Name = "English" });
-            // The year ranges in names like this one are only part of the display text. Nothing in
-            // this method reads or checks them.
-            list.Add(new LanguageItem() { Id = "ENM", Name = "English, Middle (1100-1500)" });
-            list.Add(new LanguageItem() { Id = "ANG", Name = "English, Old (ca.450-1100)" });
-            list.Add(new LanguageItem() { Id = "MYV", Name = "Erzya" });
-            list.Add(new LanguageItem() { Id = "ESK", Name = "Eskimo" });
-            list.Add(new LanguageItem() { Id = "ESP", Name = "Esperanto" });
-            list.Add(new LanguageItem() { Id = "EPO", Name = "Esperanto" });
-            list.Add(new LanguageItem() { Id = "EST", Name = "Estonian" });
-            list.Add(new LanguageItem() { Id = "ETH", Name = "Ethiopic" });
-            list.Add(new LanguageItem() { Id = "EWE", Name = "Ewe" });
-            list.Add(new LanguageItem() { Id = "EWO", Name = "Ewondo" });
-            list.Add(new LanguageItem() { Id = "FAN", Name = "Fang" });
-            list.Add(new LanguageItem() { Id = "FAT", Name = "Fanti" });
-            list.Add(new LanguageItem() { Id = "FAO", Name = "Faroese" });
-            list.Add(new LanguageItem() { Id = "FAR", Name = "Farsi" });
-            list.Add(new LanguageItem() { Id = "FIJ", Name = "Fijian" });
-            list.Add(new LanguageItem() { Id = "FIL", Name = "Filipino; Pilipino" });
-            list.Add(new LanguageItem() { Id = "FIN", Name = "Finnish" });
-            list.Add(new LanguageItem() { Id = "FIU", Name = "Finno-Urgian(other)" });
-            list.Add(new LanguageItem() { Id = "FON", Name = "Fon" });
-            list.Add(new LanguageItem() { Id = "FRE", Name = "French" });
-            list.Add(new LanguageItem() { Id = "FRA", Name = "French (T)" });
-            list.Add(new LanguageItem() { Id = "FRM", Name = "French,Middle(ca.1400-1600)" });
-            list.Add(new LanguageItem() { Id = "FRO", Name = "French,Old(ca.842-1400)" });
-            list.Add(new LanguageItem() { Id = "FRI", Name = "Friesian" });
-            list.Add(new LanguageItem() { Id = "FUR", Name = "Friulian" });
-            list.Add(new LanguageItem() { Id = "FUL", Name = "Fula" });
-            list.Add(new LanguageItem() { Id = "GAE", Name = "Gaelic(Scots)" });
-            list.Add(new LanguageItem() { Id = "GLA", Name = "Gaelic; Scottish Gaelic" });
-            list.Add(new LanguageItem() { Id = "GLG", Name = "Galician" });
-            list.Add(new LanguageItem() { Id = "GAG", Name = "Gallegan" });
-            list.Add(new LanguageItem() { Id = "LUG", Name = "Ganda" });
-            list.Add(new LanguageItem() { Id = "GAY", Name = "Gayo" });
-            list.Add(new LanguageItem() { Id = "GBA", Name = "Gbaya" });
-            list.Add(new LanguageItem() { Id = "GEZ", Name = "Geez" });
-            list.Add(new LanguageItem() { Id = "GEO", Name = "Georgian" });
-            list.Add(new LanguageItem() { Id = "KAT", Name = "Georgian (T)" });
-            list.Add(new LanguageItem() { Id = "GER", Name = "German" });
-            list.Add(new LanguageItem() { Id = "DEU", Name = "German (T)" });
-            list.Add(new LanguageItem() { Id = "GMH", Name = "German, Middle High(ca.1050-1500)" });
-            list.Add(new LanguageItem() { Id = "GOH", Name = "German, Old High(ca.750-1050)" });
-            list.Add(new LanguageItem() { Id = "GEM", Name = "Germanic(other)" });
-            list.Add(new LanguageItem() { Id = "GIL", Name = "Gilbertese" });
-            list.Add(new LanguageItem() { Id = "GON", Name = "Gondi" });
-            list.Add(new LanguageItem() { Id = "GOR", Name = "Gorontalo" });
-            list.Add(new LanguageItem() { Id = "GOT", Name = "Gothic" });
-            list.Add(new LanguageItem() { Id = "GAA", Name = "Gp" });
-            list.Add(new LanguageItem() { Id = "GRB", Name = "Grebo" });
-            list.Add(new LanguageItem() { Id = "ELL", Name = "Greek, Modern (1453-) (T)" });
-            list.Add(new LanguageItem() { Id = "GRC", Name = "Greek,Ancient(to 1453)" });
-            list.Add(new LanguageItem() { Id = "GRE", Name = "Greek,Modern(1453-)" });
-            list.Add(new LanguageItem() { Id = "GUA", Name = "Guarani" });
-            list.Add(new LanguageItem() { Id = "GRN", Name = "Guarani" });
-            list.Add(new LanguageItem() { Id = "GUJ", Name = "Gujarati" });
-            list.Add(new LanguageItem() { Id = "GWI", Name = "Gwichin" });
-            list.Add(new LanguageItem() { Id = "HAI", Name = "Haida" });
-            list.Add(new LanguageItem() { Id = "HAT", Name = "Haitian; Haitian Creole" });
-            list.Add(new LanguageItem() { Id = "HAU", Name = "Hausa" });
-            list.Add(new LanguageItem() { Id = "HAW", Name = "Hawaiian" });
-            list.Add(new LanguageItem() { Id = "HEB", Name = "Hebrew" });
-            list.Add(new LanguageItem() { Id = "HER", Name = "Herero" });
-            list.Add(new LanguageItem() { Id = "HIL", Name = "Hiligaynon" });
-            list.Add(new LanguageItem() { Id = "HIM", Name = "Himachali" });
-            list.Add(new LanguageItem() { Id = "HIN", Name = "Hindi" });
-            list.Add(new LanguageItem() { Id = "HMO", Name = "Hiri Motu" });
-            list.Add(new LanguageItem() { Id = "HIT", Name = "Hittite" });
-            list.Add(new LanguageItem() { Id = "HMN", Name = "Hmong; Mong" });
-            list.Add(new LanguageItem() { Id = "HUN", Name = "Hungarian" });
-            list.Add(new LanguageItem() { Id = "HUP", Name = "HUPA" });
-            list.Add(new LanguageItem() { Id = "IBA", Name = "Iban" });
-            list.Add(new LanguageItem() { Id = "ICE", Name = "Icelandic" });
-            list.Add(new LanguageItem() { Id = "ISL", Name = "Icelandic (T)" });
-            list.Add(new LanguageItem() { Id = "IDO", Name = "Ido" });
-            list.Add(new LanguageItem() { Id = "IBO", Name = "Igbo" });
-            list.Add(new LanguageItem() { Id = "IJO", Name = "Ijo" });
-            list.Add(new LanguageItem() { Id = "ILO", Name = "Iloko" });
-            list.Add(new LanguageItem() { Id = "SMN", Name = "Inari Sami" });
-            list.Add(new LanguageItem() { Id = "INC", Name = "Indic(other)" });
-            list.Add(new LanguageItem() { Id = "INE", Name = "Indo-European(other)" });
-            list.Add(new LanguageItem() { Id = "IND", Name = "Indonesian" });
-            list.Add(new LanguageItem() { Id = "INH", Name = "Ingush" });
-            list.Add(new LanguageItem() { Id = "INA", Name = "Interlingua (International Auxiliary Language Association)" });
-            list.Add(new LanguageItem() { Id = "INT", Name = "Interlingua(International Auxiliary Language Association)" });
-            list.Add(new LanguageItem() { Id = "ILE", Name = "Interlingue; Occidental" });
-            list.Add(new LanguageItem() { Id = "IKU", Name = "Inuktitut" });
-            list.Add(new LanguageItem() { Id = "IPK", Name = "Inupiaq" });
-            list.Add(new LanguageItem() { Id = "IRA", Name = "Iranian(other)" });
-            list.Add(new LanguageItem() { Id = "IRI", Name = "Irish" });
-            list.Add(new LanguageItem() { Id = "GLE", Name = "Irish" });
-            list.Add(new LanguageItem() { Id = "MGA", Name = "Irish, Middle (900-1200)" });
-            list.Add(new LanguageItem() { Id = "SGA", Name = "Irish, Old (to 900)" });
-            list.Add(new LanguageItem() { Id = "IRO", Name = "Iroquoian Languages" });
-            list.Add(new LanguageItem() { Id = "ITA", Name = "Italian" });
-            list.Add(new LanguageItem() { Id = "JPN", Name = "Japanese" });
-            list.Add(new LanguageItem() { Id = "JAV", Name = "Javanese" });
-            list.Add(new LanguageItem() { Id = "JRB", Name = "Judeo-Arabic" });
-            list.Add(new LanguageItem() { Id = "JPR", Name = "Judeo-Persian" });
-            list.Add(new LanguageItem() { Id = "KBD", Name = "Kabardian" });
-            list.Add(new LanguageItem() { Id = "KAB", Name = "Kabyle" });
-            list.Add(new LanguageItem() { Id = "KAC", Name = "Kachin" });
-            list.Add(new LanguageItem() { Id = "KAL", Name = "Kalaallisut; Greenlandic" });
-            list.Add(new LanguageItem() { Id = "XAL", Name = "Kalmyk; Oirat" });
-            list.Add(new LanguageItem() { Id = "KAM", Name = "Kamba" });
-            list.Add(new LanguageItem() { Id = "KAN", Name = "Kannada" });
-            list.Add(new LanguageItem() { Id = "KAU", Name = "Kanuri" });
-            list.Add(new LanguageItem() { Id = "KAA", Name = "Kara-Kalpak" });
-            list.Add(new LanguageItem() { Id = "KRC", Name = "Karachay-Balkar" });
-            list.Add(new LanguageItem() { Id = "KRL", Name = "Karelian" });
-            list.Add(new LanguageItem() { Id = "KAR", Name = "Karen" });
-            list.Add(new LanguageItem() { Id = "KAS", Name = "Kashmiri" });
-            list.Add(new LanguageItem() { Id = "CSB", Name = "Kashubian" });
-            list.Add(new LanguageItem() { Id = "KAW", Name = "Kawi" });
-            list.Add(new LanguageItem() { Id = "KAZ", Name = "Kazakh" });
-            list.Add(new LanguageItem() { Id = "KHA", Name = "Khasi" });
-            list.Add(new LanguageItem() { Id = "CAM", Name = "Khmer" });
-            list.Add(new LanguageItem() { Id = "KHI", Name = "Khoisan(other)" });
-            list.Add(new LanguageItem() { Id = "KHO", Name = "Khotanese" });
-            list.Add(new LanguageItem() { Id = "KIK", Name = "Kikuyu" });
-            list.Add(new LanguageItem() { Id = "KMB", Name = "Kimbundu" });
-            list.Add(new LanguageItem() { Id = "KIN", Name = "Kinyarwanda" });
-            list.Add(new LanguageItem() { Id = "KIR", Name = "Kirghiz" });
-            list.Add(new LanguageItem() { Id = "TLH", Name = "Klingon; tlhIngan-Hol" });
-            list.Add(new LanguageItem() { Id = "KOM", Name = "Komi" });
-            list.Add(new LanguageItem() { Id = "KON", Name = "Kongo" });
-            list.Add(new LanguageItem() { Id = "KOK", Name = "Konkani" });
-            list.Add(new LanguageItem() { Id = "KOR", Name = "Korean" });
-            list.Add(new LanguageItem() { Id = "KOS", Name = "Kosraean" });
-            list.Add(new LanguageItem() { Id = "KPE", Name = "Kpelle" });
-            list.Add(new LanguageItem() { Id = "KRO", Name = "Kru" });
-            list.Add(new LanguageItem() { Id = "KUA", Name = "Kuanyama" });
-            list.Add(new LanguageItem() { Id = "KUM", Name = "Kumyk" });
-            list.Add(new LanguageItem() { Id = "KUR", Name = "Kurdish" });
-            list.Add(new LanguageItem() { Id = "KRU", Name = "Kurukh" });
-            list.Add(new LanguageItem() { Id = "KUS", Name = "Kusaie" });
-            list.Add(new LanguageItem() { Id = "KUT", Name = "Kutenai" });
-            list.Add(new LanguageItem() { Id = "LAD", Name = "Ladino" });
-            list.Add(new LanguageItem() { Id = "LAH", Name = "Lahnd" });
-            list.Add(new LanguageItem() { Id = "LAM", Name = "Lamba" });
-            list.Add(new LanguageItem() { Id = "DAY", Name = "Land Dayak languages" });
-            list.Add(new LanguageItem() { Id = "LAN", Name = "Langue doc(post-1500)" });
-            list.Add(new LanguageItem() { Id = "LAO", Name = "Lao" });
-            list.Add(new LanguageItem() { Id = "LAP", Name = "Lapp" });
-            list.Add(new LanguageItem() { Id = "LAT", Name = "Latin" });
-            list.Add(new LanguageItem() { Id = "LAV", Name = "Latvian" });
-            list.Add(new LanguageItem() { Id = "LEZ", Name = "Lezghian" });
-            list.Add(new LanguageItem() { Id = "LIM", Name = "Limburgan; Limburger; Limburgish" });
-            list.Add(new LanguageItem() { Id = "LIN", Name = "Lingala" });
-            list.Add(new LanguageItem() { Id = "LIT", Name = "Lithuanian" });
-            list.Add(new LanguageItem() { Id = "Lla", Name = "Llacano" });
-            list.Add(new LanguageItem() { Id = "JBO", Name = "Lojban" });
-            list.Add(new LanguageItem() { Id = "NDS", Name = "Low German; Low Saxon; German, Low; Saxon, Low" });
-            list.Add(new LanguageItem() { Id = "DSB", Name = "Lower Sorbian" });
-            list.Add(new LanguageItem() { Id = "LOZ", Name = "Lozi" });
-            list.Add(new LanguageItem() { Id = "LUB", Name = "Luba-Katanga" });
-            list.Add(new LanguageItem() { Id = "LUA", Name = "Luba-Lulua" });
-            list.Add(new LanguageItem() { Id = "LUI", Name = "Luiseno" });
-            list.Add(new LanguageItem() { Id = "SMJ", Name = "Lule Sami" });
-            list.Add(new LanguageItem() { Id = "LUN", Name = "Lunda" });
-            list.Add(new LanguageItem() { Id = "LUO", Name = "Luo(Kenya and Tanzania)" });
-            list.Add(new LanguageItem() { Id = "LUS", Name = "Lushai" });
-            list.Add(new LanguageItem() { Id = "LTZ", Name = "Luxembourgish; Letzeburgesch" });
-            list.Add(new LanguageItem() { Id = "MAC", Name = "Macedonian" });
-            list.Add(new LanguageItem() { Id = "MKD", Name = "Macedonian (T)" });
-            list.Add(new LanguageItem() { Id = "MAD", Name = "Madurese" });
-            list.Add(new LanguageItem() { Id = "MAG", Name = "Magahi" });
-            list.Add(new LanguageItem() { Id = "MAI", Name = "Maithili" });
-            list.Add(new LanguageItem() { Id = "MAK", Name = "Makasar" });
-            list.Add(new LanguageItem() { Id = "MLA", Name = "Malagasy" });
-            list.Add(new LanguageItem() { Id = "MLG", Name = "Malagasy" });
-            list.Add(new LanguageItem() { Id = "MAY", Name = "Malay" });
-            list.Add(new LanguageItem() { Id = "MSA", Name = "Malay (T)" });
-            list.Add(new LanguageItem() { Id = "MAL", Name = "Malayalam" });
-            list.Add(new LanguageItem() { Id = "MLT", Name = "Maltese" });
-            list.Add(new LanguageItem() { Id = "MNC", Name = "Manchu" });
-            list.Add(new LanguageItem() { Id = "MDR", Name = "Mandar" });
-            list.Add(new LanguageItem() { Id = "MND", Name = "Mandarin" });
-            list.Add(new LanguageItem() { Id = "MAN", Name = "Mandingo" });
-            list.Add(new LanguageItem() { Id = "MNI", Name = "Manipuri" });
-            list.Add(new LanguageItem() { Id = "MNO", Name = "Manobo Languages" });
-            list.Add(new LanguageItem() { Id = "Max", Name = "Manx" });
-            list.Add(new LanguageItem() { Id = "GLV", Name = "Manx" });
-            list.Add(new LanguageItem() { Id = "MAO", Name = "Maori" });
-            list.Add(new LanguageItem() { Id = "MRI", Name = "Maori (T)" });
-            list.Add(new LanguageItem() { Id = "MAR", Name = "Marathi" });
-            list.Add(new LanguageItem() { Id = "CHM", Name = "Mari" });
-            list.Add(new LanguageItem() { Id = "MAH", Name = "Marshall" });
-            list.Add(new LanguageItem() { Id = "MWR", Name = "Marwari" });
-            list.Add(new LanguageItem() { Id = "MAS", Name = "Masai" });
-            list.Add(new LanguageItem() { Id = "MYN", Name = "Mayan Languages" });
-            list.Add(new LanguageItem() { Id = "MEN", Name = "Mende" });
-            list.Add(new LanguageItem() { Id = "MIC", Name = "Micmac" });
-            list.Add(new LanguageItem() { Id = "Mie", Name = "Mien" });
-            list.Add(new LanguageItem() { Id = "MIN", Name = "Minangkabau" });
-            list.Add(new LanguageItem() { Id = "MWL", Name = "Mirandese" });
-            list.Add(new LanguageItem() { Id = "MIS", Name = "Miscellaneous(other)" });
-            list.Add(new LanguageItem() { Id = "MOH", Name = "Mohawk" });
-            list.Add(new LanguageItem() { Id = "MDF", Name = "Moksha" });
-            list.Add(new LanguageItem() { Id = "MOL", Name = "Moldavian" });
-            list.Add(new LanguageItem() { Id = "MKH", Name = "Mon-Khmer(other)" });
-            list.Add(new LanguageItem() { Id = "LOL", Name = "Mongo" });
-            list.Add(new LanguageItem() { Id = "MON", Name = "Mongolian" });
-            list.Add(new LanguageItem() { Id = "MOS", Name = "Mossi" });
-            // MUL stands for more than one language under a single code. It is one selectable
-            // entry, not a group that expands into other entries.
-            list.Add(new LanguageItem() { Id = "MUL", Name = "Multiple Languages" });
-            list.Add(new LanguageItem() { Id = "MUN", Name = "Munda(other)" });
-            list.Add(new LanguageItem() { Id = "NAU", Name = "Nauru" });
-            list.Add(new LanguageItem() { Id = "NAV", Name = "Navajo" });
-            list.Add(new LanguageItem() { Id = "NDE", Name = "Ndebele(Zimbabwe)" });
-            list.Add(new LanguageItem() { Id = "NBL", Name = "Ndebele, South; South Ndebele" });
-            list.Add(new LanguageItem() { Id = "NDO", Name = "Ndonga" });
-            list.Add(new LanguageItem() { Id = "NAP", Name = "Neapolitan" });
-            list.Add(new LanguageItem() { Id = "NEP", Name = "Nepali" });
-            list.Add(new LanguageItem() { Id = "NEW", Name = "Newari" });
-            list.Add(new LanguageItem() { Id = "NIA", Name = "Nias" });
-            list.Add(new LanguageItem() { Id = "NIC", Name = "Niger-Kordofanian(other)" });
-            list.Add(new LanguageItem() { Id = "SSA", Name = "Nilo-Saharan languages" });
-            list.Add(new LanguageItem() { Id = "NIU", Name = "Niuean" });
-            list.Add(new LanguageItem() { Id = "NQO", Name = "NKo" });
-            // ZXX is another entry that is not a language. It is returned in its alphabetical
-            // place among the real languages, with nothing to set it apart.
-            list.Add(new LanguageItem() { Id = "ZXX", Name = "No linguistic content; Not applicable" });
-            list.Add(new LanguageItem() { Id = "NOG", Name = "Nogai" });
-            list.Add(new LanguageItem() { Id = "NON", Name = "Norse, Old" });
-            list.Add(new LanguageItem() { Id = "NAI", Name = "North American Indian(other)" });
-            list.Add(new LanguageItem() { Id = "FRR", Name = "Northern Frisian" });
-            list.Add(new LanguageItem() { Id = "SME", Name = "Northern Sami" });
-            list.Add(new LanguageItem() { Id = "NSO", Name = "Northern Sotho" });
-            list.Add(new LanguageItem() { Id = "NOR", Name = "Norwegian" });
-            list.Add(new LanguageItem() { Id = "NNO", Name = "Norwegian Nynorsk; Nynorsk, Norwegian" });
-            // NVD describes the data rather than a language, yet the member can pick it from the
-            // same list as any language.
-            list.Add(new LanguageItem() { Id = "NVD", Name = "Not Valid Data" });
-            list.Add(new LanguageItem() { Id = "NUB", Name = "Nubian Languages" });
-            list.Add(new LanguageItem() { Id = "NYM", Name = "Nyamwezi" });
-            list.Add(new LanguageItem() { Id = "NYA", Name = "Nyanja" });
-            list.Add(new LanguageItem() { Id = "NYN", Name = "Nyankole" });
-            list.Add(new LanguageItem() { Id = "NYO", Name = "Nyoro" });
-            list.Add(new LanguageItem() { Id = "NZI", Name = "Nzima" });
-            list.Add(new LanguageItem() { Id = "OCI", Name = "Occitan (post 1500)" });
-            list.Add(new LanguageItem() { Id = "OJI", Name = "Ojibwa" });
-            list.Add(new LanguageItem() { Id = "PEO", Name = "Old Persian(ca.600-400 B.C.)" });
-            list.Add(new LanguageItem() { Id = "ORI", Name = "Oriya" });
-            list.Add(new LanguageItem() { Id = "GAL", Name = "GAL" });
-            list.Add(new LanguageItem() { Id = "ORM", Name = "Oromo" });
-            list.Add(new LanguageItem() { Id = "OSA", Name = "Osage" });
-            list.Add(new LanguageItem() { Id = "OSS", Name = "Ossetic" });
-            // These "Other" entries are general choices that sit in the list by their Name, next
-            // to the specific languages, and are not kept at the end.
-            list.Add(new LanguageItem() { Id = "OSI", Name = "Other" });
-            list.Add(new LanguageItem() { Id = "Och", Name = "Other Chinese" });
-            list.Add(new LanguageItem() { Id = "osg", Name = "Other Sign" });
-            list.Add(new LanguageItem() { Id = "OTO", Name = "Otomian languages" });
-            list.Add(new LanguageItem() { Id = "PAL", Name = "Pahlavi" });
-            list.Add(new LanguageItem() { Id = "PAU", Name = "Palauan" });
-            list.Add(new LanguageItem() { Id = "PLI", Name = "Pali" });
-            list.Add(new LanguageItem() { Id = "PAM", Name = "Pampanga" });
-            list.Add(new LanguageItem() { Id = "PAG", Name = "Pangasinan" });
-            list.Add(new LanguageItem() { Id = "PAN", Name = "Panjabi" });
-            list.Add(new LanguageItem() { Id = "PAP", Name = "Papiamento" });
-            list.Add(new LanguageItem() { Id = "PAA", Name = "Papuan-Australian(other)" });
-            list.Add(new LanguageItem() { Id = "PER", Name = "Persian" });
-            list.Add(new LanguageItem() { Id = "FAS", Name = "Persian (T)" });
-            list.Add(new LanguageItem() { Id = "PHI", Name = "Philippine languages" });
-            list.Add(new LanguageItem() { Id = "PHN", Name = "Phoenician" });
-            list.Add(new LanguageItem() { Id = "POL", Name = "Polish" });
-            list.Add(new LanguageItem() { Id = "PON", Name = "Ponape" });
-            list.Add(new LanguageItem() { Id = "POR", Name = "Portuguese" });
-            list.Add(new LanguageItem() { Id = "PRA", Name = "Prakrit languages" });
-            list.Add(new LanguageItem() { Id = "PRO", Name = "Provencal, Old(to 1500)" });
-            list.Add(new LanguageItem() { Id = "PUS", Name = "Pushto" });
-            list.Add(new LanguageItem() { Id = "QUE", Name = "Quechua" });
-            list.Add(new LanguageItem() { Id = "ROH", Name = "Raeto-Romance" });
-            list.Add(new LanguageItem() { Id = "RAJ", Name = "Rajasthani" });
-            list.Add(new LanguageItem() { Id = "RAP", Name = "Rapanui" });
-            list.Add(new LanguageItem() { Id = "RAR", Name = "Rarotongan" });
-            list.Add(new LanguageItem() { Id = "ROA", Name = "Romance(other)" });
-            list.Add(new LanguageItem() { Id = "RUM", Name = "Romanian" });
-            list.Add(new LanguageItem() { Id = "RON", Name = "Romanian; Moldavian; Moldovan  (T)" });
-            list.Add(new LanguageItem() { Id = "ROM", Name = "Romany" });
-            list.Add(new LanguageItem() { Id = "RUN", Name = "Rundi" });
-            list.Add(new LanguageItem() { Id = "RUS", Name = "Russian" });
-            list.Add(new LanguageItem() { Id = "SAL", Name = "Salishan languages" });
-            list.Add(new LanguageItem() { Id = "SAM", Name = "Samaritan Aramaic" });
-            list.Add(new LanguageItem() { Id = "SMI", Name = "Sami languages" });
-            list.Add(new LanguageItem() { Id = "SMO", Name = "Samoan" });
-            list.Add(new LanguageItem() { Id = "SAO", Name = "Samoan" });
-            list.Add(new LanguageItem() { Id = "SAD", Name = "Sandawe" });
-            list.Add(new LanguageItem() { Id = "SAG", Name = "Sango" });
-            list.Add(new LanguageItem() { Id = "SAN", Name = "Sanskirt" });
-            list.Add(new LanguageItem() { Id = "SAT", Name = "Santali" });
-            list.Add(new LanguageItem() { Id = "SRD", Name = "Sardinian" });
-            list.Add(new LanguageItem() { Id = "SAS", Name = "Sasak" });
-            list.Add(new LanguageItem() { Id = "SCO", Name = "Scots" });
-            list.Add(new LanguageItem() { Id = "SEL", Name = "Selkup" });
-            list.Add(new LanguageItem() { Id = "SEM", Name = "Semitic(other)" });
-            list.Add(new LanguageItem() { Id = "SRP", Name = "Serbian" });
-            list.Add(new LanguageItem() { Id = "SCC", Name = "Serbo-Croatian(Cyrillic)" });
-            list.Add(new LanguageItem() { Id = "SCR", Name = "Serbo-Croatian(Roman)" });
-            list.Add(new LanguageItem() { Id = "SRR", Name = "Serer" });
-            list.Add(new LanguageItem() { Id = "SHN", Name = "Shan" });
-            list.Add(new LanguageItem() { Id = "SHO", Name = "Shona" });
-            list.Add(new LanguageItem() { Id = "SNA", Name = "Shona" });
-            list.Add(new LanguageItem() { Id = "III", Name = "Sichuan Yi; Nuosu" });
-            list.Add(new LanguageItem() { Id = "SCN", Name = "Sicilian" });
-            list.Add(new LanguageItem() { Id = "SID", Name = "Sidamo" });
-            list.Add(new LanguageItem() { Id = "SGN", Name = "Sign Languages" });
-            list.Add(new LanguageItem() { Id = "BLA", Name = "Siksika" });
-            list.Add(new LanguageItem() { Id = "SND", Name = "Sindhi" });
-            list.Add(new LanguageItem() { Id = "SIN", Name = "Sinhala; Sinhalese" });
-            list.Add(new LanguageItem() { Id = "SNH", Name = "Sinhalese" });
-            list.Add(new LanguageItem() { Id = "SIT", Name = "Sino-Tibetan(Other)" });
-            list.Add(new LanguageItem() { Id = "SIO", Name = "Siouan languages" });
-            list.Add(new LanguageItem() { Id = "SMS", Name = "Skolt Sami" });
-            list.Add(new LanguageItem() { Id = "DEN", Name = "Slave (Athapascan)" });
-            list.Add(new LanguageItem() { Id = "SLA", Name = "Slavic(other)" });
-            list.Add(new LanguageItem() { Id = "SLO", Name = "Slovak" });
-            list.Add(new LanguageItem() { Id = "SLK", Name = "Slovak (T)" });
-            list.Add(new LanguageItem() { Id = "SLV", Name = "Slovenian" });
-            list.Add(new LanguageItem() { Id = "SOG", Name = "Sogdian" });
-            list.Add(new LanguageItem() { Id = "SOM", Name = "Somali" });
-            list.Add(new LanguageItem() { Id = "SON", Name = "Songhai" });
-            list.Add(new LanguageItem() { Id = "SNK", Name = "Soninke" });
-            list.Add(new LanguageItem() { Id = "WEN", Name = "Sorbian languages" });
-            list.Add(new LanguageItem() { Id = "SSO", Name = "Sotho" });
-            list.Add(new LanguageItem() { Id = "SOT", Name = "Sotho, Southern" });
-            list.Add(new LanguageItem() { Id = "SAI", Name = "South American Indian(other)" });
-            list.Add(new LanguageItem() { Id = "ALT", Name = "Southern Altai" });
-            list.Add(new LanguageItem() { Id = "SMA", Name = "Southern Sami" });
-            list.Add(new LanguageItem() { Id = "SPA", Name = "Spanish" });
-            list.Add(new LanguageItem() { Id = "SRN", Name = "Sranan Tongo" });
-            list.Add(new LanguageItem() { Id = "SUK", Name = "Sukuma" });
-            list.Add(new LanguageItem() { Id = "SUX", Name = "Sumerian" });
-            list.Add(new LanguageItem() { Id = "SUN", Name = "Sundanese" });
-            list.Add(new LanguageItem() { Id = "SUS", Name = "Susu" });
-            list.Add(new LanguageItem() { Id = "SWA", Name = "Swahili" });
-            list.Add(new LanguageItem() { Id = "SSW", Name = "Swati" });
-            list.Add(new LanguageItem() { Id = "SWZ", Name = "Swazi" });
-            list.Add(new LanguageItem() { Id = "SWE", Name = "Swedish" });
-            list.Add(new LanguageItem() { Id = "GSW", Name = "Swiss German; Alemannic; Alsatian" });
-            list.Add(new LanguageItem() { Id = "SYR", Name = "Syriac" });
-            list.Add(new LanguageItem() { Id = "TAG", Name = "Tagalog" });
-            list.Add(new LanguageItem() { Id = "TGL", Name = "Tagalog" });
-            list.Add(new LanguageItem() { Id = "TAH", Name = "Tahitian" });
-            list.Add(new LanguageItem() { Id = "TAI", Name = "Tai languages" });
-            list.Add(new LanguageItem() { Id = "TGK", Name = "Tajik" });
-            list.Add(new LanguageItem() { Id = "TAJ", Name = "Tajik" });
-            list.Add(new LanguageItem() { Id = "TMH", Name = "Tamashek" });
-            list.Add(new LanguageItem() { Id = "TAM", Name = "Tamil" });
-            list.Add(new LanguageItem() { Id = "TAR", Name = "Tatar" });
-            list.Add(new LanguageItem() { Id = "TAT", Name = "Tatar" });
-            list.Add(new LanguageItem() { Id = "TER", Name = "Tereno" });
-            list.Add(new LanguageItem() { Id = "TET", Name = "Tetum" });
-            list.Add(new LanguageItem() { Id = "THA", Name = "Thai" });
-            list.Add(new LanguageItem() { Id = "TIB", Name = "Tibetan" });
-            list.Add(new LanguageItem() { Id = "BOD", Name = "Tibetan (T)" });
-            list.Add(new LanguageItem() { Id = "TIG", Name = "Tigre" });
-            list.Add(new LanguageItem() { Id = "TIR", Name = "Tigrinya" });
-            list.Add(new LanguageItem() { Id = "TEM", Name = "Timne" });
-            list.Add(new LanguageItem() { Id = "TIV", Name = "Tivi" });
-            list.Add(new LanguageItem() { Id = "TLI", Name = "Tlingit" });
-            list.Add(new LanguageItem() { Id = "TPI", Name = "Tok Pisin" });
-            list.Add(new LanguageItem() { Id = "TKL", Name = "Tokelau" });
-            list.Add(new LanguageItem() { Id = "TOG", Name = "Tonga(Nyasa)" });
-            list.Add(new LanguageItem() { Id = "TON", Name = "Tonga(Tonga Islands)" });
-            list.Add(new LanguageItem() { Id = "TRU", Name = "Truk" });
-            list.Add(new LanguageItem() { Id = "TSI", Name = "Tsimshian" });
-            list.Add(new LanguageItem() { Id = "TSO", Name = "Tsonga" });
-            list.Add(new LanguageItem() { Id = "TSW", Name = "Tswana" });
-            list.Add(new LanguageItem() { Id = "TSN", Name = "Tswana" });
-            list.Add(new LanguageItem() { Id = "TUM", Name = "Tumbuka" });
-            list.Add(new LanguageItem() { Id = "TUP", Name = "Tupi languages" });
-            list.Add(new LanguageItem() { Id = "TUR", Name = "Turkish" });
-            list.Add(new LanguageItem() { Id = "OTA", Name = "Turkish,Ottoman" });
-            list.Add(new LanguageItem() { Id = "TUK", Name = "Turkmen" });
-            list.Add(new LanguageItem() { Id = "TVL", Name = "Tuvalu" });
-            list.Add(new LanguageItem() { Id = "TYV", Name = "Tuvinian" });
-            list.Add(new LanguageItem() { Id = "TWI", Name = "Twi" });
-            list.Add(new LanguageItem() { Id = "UDM", Name = "Udmurt" });
-            list.Add(new LanguageItem() { Id = "UGA", Name = "Ugaritic" });
-            list.Add(new LanguageItem() { Id = "UIG", Name = "Uighur" });
-            list.Add(new LanguageItem() { Id = "UKR", Name = "Ukrainian" });
-            list.Add(new LanguageItem() { Id = "UMB", Name = "Umbundu" });
-            // UTR and UND close out the non-language entries. Like the rest, they keep the place
-            // their line gives them in the order.
-            list.Add(new LanguageItem() { Id = "UTR", Name = "Unable to read" });
-            list.Add(new LanguageItem() { Id = "UND", Name = "Undertermined" });
-            list.Add(new LanguageItem() { Id = "HSB", Name = "Upper Sorbian" });
-            list.Add(new LanguageItem() { Id = "URD", Name = "Urdu" });
-            list.Add(new LanguageItem() { Id = "UZB", Name = "Uzbek" });
-            list.Add(new LanguageItem() { Id = "VAI", Name = "Vai" });
-            list.Add(new LanguageItem() { Id = "VEN", Name = "Venda" });
-            list.Add(new LanguageItem() { Id = "VIE", Name = "Vietnamese" });
-            list.Add(new LanguageItem() { Id = "VOL", Name = "Volap&#252;k" });
-            list.Add(new LanguageItem() { Id = "VOT", Name = "Votic" });
-            list.Add(new LanguageItem() { Id = "WAK", Name = "Wakashan languages" });
-            list.Add(new LanguageItem() { Id = "WAL", Name = "Walamo" });
-            list.Add(new LanguageItem() { Id = "WLN", Name = "Walloon" });
-            list.Add(new LanguageItem() { Id = "WAR", Name = "Waray" });
-            list.Add(new LanguageItem() { Id = "WAS", Name = "Washo" });
-            list.Add(new LanguageItem() { Id = "WEL", Name = "Welsh" });
-            list.Add(new LanguageItem() { Id = "CYM", Name = "Welsh (T)" });
-            list.Add(new LanguageItem() { Id = "FRY", Name = "Western Frisian" });
-            list.Add(new LanguageItem() { Id = "WOL", Name = "Wolof" });
-            list.Add(new LanguageItem() { Id = "XHO", Name = "Xhosa" });
-            list.Add(new LanguageItem() { Id = "SAH", Name = "Yakut" });
-            list.Add(new LanguageItem() { Id = "YAO", Name = "Yao" });
-            list.Add(new LanguageItem() { Id = "YAP", Name = "Yap" });
-            list.Add(new LanguageItem() { Id = "YID", Name = "Yiddish" });
-            list.Add(new LanguageItem() { Id = "YOR", Name = "Yoruba" });
-            list.Add(new LanguageItem() { Id = "YPK", Name = "Yupik languages" });
-            list.Add(new LanguageItem() { Id = "ZND", Name = "Zande languages" });
-            list.Add(new LanguageItem() { Id = "ZAP", Name = "Zapotec" });
-            list.Add(new LanguageItem() { Id = "ZZA", Name = "Zaza; Dimili; Dimli; Kirdki; Kirmanjki; Zazaki" });
-            list.Add(new LanguageItem() { Id = "ZEN", Name = "Zenaga" });
-            list.Add(new LanguageItem() { Id = "ZHA", Name = "Zhuang; Chuang" });
-            list.Add(new LanguageItem() { Id = "ZUL", Name = "Zulu" });
-            list.Add(new LanguageItem() { Id = "ZUN", Name = "Zuni" });
-
-            // The concrete List is handed back typed as IEnumerable, so callers see only a
-            // sequence in the order built above. The list is never empty, since every call adds
-            // the same 547 entries before returning.
-            return list;
+            return $"https://{_configuration.GetString("memberapi_authority")}/benefits/{Uri.EscapeDataString(basePlanId)}/document?memberCoverageId={Uri.EscapeDataString(memberCoverageId)}";
         }
-        #endregion
+
+        public async Task<MyProfileResponse> GetMyProfileWithDependentsAsync() => new MyProfileResponse
+        {
+            Member = await GetProfileAsync().ConfigureAwait(false),
+            Dependents = await GetDependentsAsync().ConfigureAwait(false)
+        };
+
+        public async Task<IEnumerable<UtilizationCounter>> GetMemberUtilizationAsync()
+        {
+            var response = await _apiService.GetMemberUtilizationAsync(MemberId, SelectedCoverage.MemberCoverageId).ConfigureAwait(false);
+            return response?.Results;
+        }
+
+        public Task<IEnumerable<DentalPlan>> GetDentalPlansAsync() =>
+            _cache.GetOrFetch("GetDentalPlans", () => _apiService.GetDentalPlansAsync());
+
+        public async Task<DentalPlan> GetCurrentPlanAsync()
+        {
+            var coverage = await GetSelectedCoverageAsync().ConfigureAwait(false);
+            return coverage == null ? null : new DentalPlan { Id = coverage.NetworkId?.ToString(), Name = coverage.NetworkName?.ToString() };
+        }
+
+        public async Task<Location> GetLocationAsync(string address) =>
+            (await _googleApiService.GeocodeFromAddressAsync(address).ConfigureAwait(false))?.Location;
+
+        public async Task<IEnumerable<DependentUtilizationData>> GetDependentsUtilizationAsync()
+        {
+            var memberCoverageId = SelectedCoverage.MemberCoverageId;
+            var result = new List<DependentUtilizationData>();
+            foreach (var dependent in await GetDependentsAsync().ConfigureAwait(false))
+            {
+                var response = await _apiService.GetDependentsUtilizationAsync(MemberId, memberCoverageId, dependent.DependentCoverageId).ConfigureAwait(false);
+                result.Add(new DependentUtilizationData
+                {
+                    Dependent = dependent,
+                    UtilizationCounters = response?.Results
+                });
+            }
+
+            return result;
+        }
+
+        public Task<DentistDetailsDTO> GetProviderAsync(string providerId, string officeId, string contractId) =>
+            _apiService.GetProviderAsync(providerId, officeId, contractId);
+
+        public Task<Placemark> GeocodeFromAddressAsync(string address) => _googleApiService.GeocodeFromAddressAsync(address);
+
+        public Task<Placemark> GeocodeFromPlaceIdAsync(string placeId) => _googleApiService.GeocodeFromPlaceIdAsync(placeId);
+
+        public Task<IEnumerable<Prediction>> AutoComplete(string searchText) => _googleApiService.AutoCompleteAsync(searchText);
+
+        /// <summary>
+        /// The first entry is the default; "50" is the general dentist.
+        /// </summary>
+        public IEnumerable<PickerPopupItem> GetSpecialistTypes() => new List<PickerPopupItem>
+        {
+            new PickerPopupItem { Value = "50", DisplayValue = "General Dentist" },
+            new PickerPopupItem { Value = "51", DisplayValue = "Endodontist" },
+            new PickerPopupItem { Value = "52", DisplayValue = "Oral Surgeon" },
+            new PickerPopupItem { Value = "53", DisplayValue = "Orthodontist" },
+            new PickerPopupItem { Value = "54", DisplayValue = "Pediatric Dentist" },
+            new PickerPopupItem { Value = "55", DisplayValue = "Periodontist" },
+            new PickerPopupItem { Value = "56", DisplayValue = "Prosthodontist" },
+        };
+
+        /// <summary>
+        /// The first entry is the default; each DisplayValue starts with its whole number of miles.
+        /// </summary>
+        public IEnumerable<PickerPopupItem> GetDistance() => new List<PickerPopupItem>
+        {
+            new PickerPopupItem { Value = "10", DisplayValue = "10 miles" },
+            new PickerPopupItem { Value = "25", DisplayValue = "25 miles" },
+            new PickerPopupItem { Value = "50", DisplayValue = "50 miles" },
+        };
+
+        public Task<IDCard> GetIDCardAsync()
+        {
+            var coverage = SelectedCoverage;
+            return _apiService.GetIDCardAsync(MemberId, coverage.MemberCoverageId, coverage.EffectiveDate, coverage.ExpirationDate);
+        }
+
+        public Task<MobileConfigDto> GetLatestVersionAsync() => _apiService.GetLatestVersionAsync();
+
+        public async Task<ContentResponse> GetBenefitDocumentAsync()
+        {
+            var memberCoverageId = SelectedCoverage.MemberCoverageId;
+            var basePlanId = await GetBasePlanIdAsync().ConfigureAwait(false);
+            return string.IsNullOrEmpty(basePlanId) ? null : await _apiService.GetBenefitDocumentAsync(basePlanId, memberCoverageId).ConfigureAwait(false);
+        }
+
+        public Task RequestPrintedIDCardAsync(RequestPrintedIDCard requestIDCard) => _apiService.RequestPrintedIDCardAsync(requestIDCard);
+
+        public Task<UserAccesses> GetUserAccessListAsync() => _apiService.GetUserAccessListAsync(SelectedCoverage.MemberCoverageId);
+
+        public Task<string> GetHpsUriAsync() => _apiService.GetHpsUriAsync(SelectedCoverage.MemberCoverageId);
+
+        /// <summary>
+        /// A refusal, answered as an error message, is thrown as OfficeTransferErrorException.
+        /// </summary>
+        public async Task<OfficeTransferErrorResponse> RequestOfficeTransferAsync(OfficeTransferRequest officeTransferRequest)
+        {
+            var response = await _apiService.RequestOfficeTransferAsync(officeTransferRequest).ConfigureAwait(false);
+            if (!string.IsNullOrEmpty(response?.ErrorMessage))
+            {
+                throw new OfficeTransferErrorException(response);
+            }
+
+            return response;
+        }
+
+        private async Task<string> GetBasePlanIdAsync() => (await GetSelectedCoverageAsync().ConfigureAwait(false))?.BasePlanId;
+
+        /// <summary>
+        /// The member's coverage entry of the selected member coverage, or null.
+        /// </summary>
+        private async Task<Coverage> GetSelectedCoverageAsync()
+        {
+            var memberCoverageId = SelectedCoverage.MemberCoverageId;
+            var coverages = await GetCoveragesAsync(MemberId).ConfigureAwait(false);
+            return coverages?.FirstOrDefault(x => x.MemberCoverageId == memberCoverageId);
+        }
     }
 }
