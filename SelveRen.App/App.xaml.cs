@@ -87,9 +87,9 @@ namespace SelveRen.App
             containerRegistry.RegisterForNavigation<FindDentistPage, FindDentistPageRegularFlowViewModel>(Routes.FindDentistPageRegularFlow);
             containerRegistry.RegisterForNavigation<FindDentistPageOfficeTransferFlow, FindDentistPageOfficeTransferFlowViewModel>(Routes.FindDentistPageOfficeTransferFlow);
             containerRegistry.RegisterForNavigation<DentistsPage, DentistsPageFindDentistFlowViewModel>(Routes.DentistsPageFindDentistFlow);
-            containerRegistry.RegisterForNavigation<DentistsPageOfficeTransferFlow, DentistsPageOfficeTransferFlowViewModel>(Routes.DentistPageOfficeTransferFlowViewModel);
+            containerRegistry.RegisterForNavigation<DentistsPageOfficeTransferFlow, DentistsPageOfficeTransferFlowViewModel>(Routes.DentistsPageOfficeTransferFlow);
             containerRegistry.RegisterForNavigation<DentistDetailsPage, DentistsDetailsFindDentistFlowViewModel>(Routes.DentistDetailsPageFindDentistFlow);
-            containerRegistry.RegisterForNavigation<DentistDetailsPageOfficeTransferFlow, DentistDetailsOfficeTransferFlowViewModel>(Routes.DentistsDetailsOfficeTransferFlowPage);
+            containerRegistry.RegisterForNavigation<DentistDetailsPageOfficeTransferFlow, DentistDetailsOfficeTransferFlowViewModel>(Routes.DentistDetailsPageOfficeTransferFlow);
             containerRegistry.RegisterForNavigation<MoreInfoPage, MoreInfoPageViewModel>(Routes.MoreInfoPage);
             containerRegistry.RegisterForNavigation<TermsOfUsePage, TermsOfUsePageViewModel>(Routes.TermsOfUsePage);
             containerRegistry.RegisterForNavigation<GeneralFaqPage, GeneralFaqPageViewModel>(Routes.GeneralFaqPage);
@@ -105,7 +105,7 @@ namespace SelveRen.App
             containerRegistry.RegisterForNavigation<SelectOfficeLanguagePage, SelectOfficeLanguagePageViewModel>(Routes.SelectOfficeLanguagePage);
             containerRegistry.RegisterForNavigation<SelectCoveragePage, SelectCoveragePageViewModel>(Routes.SelectCoveragePage);
             containerRegistry.RegisterForNavigation<LoadingPage>(Routes.LoadingPage);
-            containerRegistry.RegisterForNavigation<ApplicationUpdatePopupPage, ApplicationUpdatePopupPageViewModel>(Routes.ApplicationupdatePopupPage);
+            containerRegistry.RegisterForNavigation<ApplicationUpdatePopupPage, ApplicationUpdatePopupPageViewModel>(Routes.ApplicationUpdatePopupPage);
             containerRegistry.RegisterForNavigation<MyIDCardPage, MyIDCardPageViewModel>(Routes.MyIDCardPage);
             containerRegistry.RegisterForNavigation<MyIDCardFullPage, MyIDCardFullPageViewModel>(Routes.MyIDCardFullScreenPage);
             containerRegistry.RegisterForNavigation<OfficeTransferPage, OfficeTransferPageViewModel>(Routes.OfficeTransferPage);

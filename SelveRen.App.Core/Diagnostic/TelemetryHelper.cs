@@ -29,7 +29,7 @@ namespace SelveRen.App.Core.Diagnostic
         {
             // A failure in one provider's registration is swallowed so the remaining providers
             // still register.
-            System.Collections.Generic.IEnumerable<ITelemetryProvider> telemetryProviders = TelemetryHelper.ResolveTelemetryProviders();
+            var telemetryProviders = ResolveTelemetryProviders();
 
             foreach (var provider in telemetryProviders)
             {

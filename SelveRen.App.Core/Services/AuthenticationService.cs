@@ -66,7 +66,7 @@ namespace SelveRen.App.Core.Services
 
             var signInSignUpAuthority = $"https://{authority}/tfp/{tenant}/{policyNameSignInSignUp}";
             var forgotPasswordAuthority = $"https://{authority}/tfp/{tenant}/{policyNameForgotPassword}";
-            var MFAAuthority = $"https://{authority}/tfp/{tenant}/{policyNameMFA}";
+            var mfaAuthority = $"https://{authority}/tfp/{tenant}/{policyNameMFA}";
 
             // One client per policy, because only the authority differs. Lazy delays creating each
             // client until its first use. ValidateAuthority is off for these tfp authorities.
@@ -90,7 +90,7 @@ namespace SelveRen.App.Core.Services
 
             _pcaMFA = new Lazy<PublicClientApplication>(() =>
             {
-                return new PublicClientApplication(clientId, MFAAuthority)
+                return new PublicClientApplication(clientId, mfaAuthority)
                 {
                     RedirectUri = returnUri,
                     ValidateAuthority = false

@@ -30,16 +30,12 @@ namespace SelveRen.App.Core.Services
 
         public async Task<Placemark> GeocodeFromAddressAsync(string address)
         {
-            var placemark = await Geocode("address", address).ConfigureAwait(false);
-
-            return placemark;
+            return await Geocode("address", address).ConfigureAwait(false);
         }
 
         public async Task<Placemark> GeocodeFromPlaceIdAsync(string placeId)
         {
-            var placemark = await Geocode("place_id", placeId).ConfigureAwait(false);
-
-            return placemark;
+            return await Geocode("place_id", placeId).ConfigureAwait(false);
         }
 
         public async Task<IEnumerable<GoogleService.Prediction>> AutoCompleteAsync(string searchText)
@@ -72,10 +68,9 @@ namespace SelveRen.App.Core.Services
             var googleMapsClient = _restClientFactory.GetClient("GoogleMapsApi");
             var key = _configuration.GetString("googlemapsapi_key");
 
-            var encodedPropertyKey = propertyKey;
             var encodedAddress = WebUtility.UrlEncode(value);
 
-            var result = await googleMapsClient.GetAsync<GeocodeResponse>($"geocode/json?{encodedPropertyKey}={encodedAddress}&key={key}").ConfigureAwait(false);
+            var result = await googleMapsClient.GetAsync<GeocodeResponse>($"geocode/json?{propertyKey}={encodedAddress}&key={key}").ConfigureAwait(false);
 
             var status = result?.Status;
 

@@ -161,7 +161,7 @@ namespace SelveRen.App.Core.Services
             {
                 await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
                 {
-                    await navigationService.NavigateAsync(Routes.ApplicationupdatePopupPage, new NavigationParameters
+                    await navigationService.NavigateAsync(Routes.ApplicationUpdatePopupPage, new NavigationParameters
                     {
                         { "latestClientVersion", latestClientVersion }
                     }).ConfigureAwait(false);

@@ -21,9 +21,9 @@ namespace SelveRen.App.Core.Util
         /// </summary>
         public static string GeneralFaqPage => "FaqPage";
         public static string DentistsPageFindDentistFlow => "DentistsPageFindDentistFlow";
-        public static string DentistPageOfficeTransferFlowViewModel => "DentistPageOfficeTransferFlowViewModel";
+        public static string DentistsPageOfficeTransferFlow => "DentistsPageOfficeTransferFlow";
         public static string DentistDetailsPageFindDentistFlow => "DentistDetailsPageFindDentistFlow";
-        public static string DentistsDetailsOfficeTransferFlowPage => "DentistsDetailsOfficeTransferFlowPage";
+        public static string DentistDetailsPageOfficeTransferFlow => "DentistDetailsPageOfficeTransferFlow";
         public static string ContactUsPage => "ContactUsPage";
         public static string DentalHealthPage => "DentalHealthPage";
         public static string UtilizationPage => "UtilizationPage";
@@ -39,7 +39,7 @@ namespace SelveRen.App.Core.Util
         public static string BenefitsPage => "BenefitsPage";
         public static string SelectFAQPage => "SelectFAQPage";
         public static string FLMedicaidEnrolleesFAQPage => "FLMedicaidEnrolleesFAQPage";
-        public static string ApplicationupdatePopupPage => "ApplicationupdatePopupPage";
+        public static string ApplicationUpdatePopupPage => "ApplicationUpdatePopupPage";
         public static string SelectCoveragePage => "SelectCoveragePage";
         public static string LoadingPage => "LoadingPage";
         public static string OfficeTransferPage => "OfficeTransferPage";

@@ -95,7 +95,7 @@ namespace SelveRen.App.Core.ViewModels
                 base.OnNavigatedTo(parameters);
                 var memberCoverage = _userContext.SelectedMemberCoverage;
                 InitializeDataAsync(memberCoverage);
-                this.CanTransferOffices = this.SetCanTransferOffices(memberCoverage);
+                this.CanTransferOffices = this.CanCoverageTransferOffices(memberCoverage);
                 InitializeEffectiveGroupRule(memberCoverage);
             }
             catch (Exception ex)
@@ -109,7 +109,7 @@ namespace SelveRen.App.Core.ViewModels
         /// not "None", and the current or the future provider shows the transfer option. A null
         /// coverage gives false.
         /// </summary>
-        private bool SetCanTransferOffices(MemberCoverage memberData)
+        private bool CanCoverageTransferOffices(MemberCoverage memberData)
         {
             return memberData != null && memberData.CoveragePcpOptions?.PcpRequiredField != null &&
                 memberData?.CoveragePcpOptions?.PcpEffectiveRule != "None" && (memberData?.CurrentPcpInfo?.MemberPcpOptions.ShowOfficeTransferOptionPcpLevel == true ||
@@ -193,7 +193,7 @@ namespace SelveRen.App.Core.ViewModels
                 await SetIsBusy(true).ConfigureAwait(true);
                 // Copies the selected items into a new list so later pages get a fixed snapshot
                 // rather than a deferred query over the live collection.
-                var assignedProviders = new List<AssignedProvider>(AssignedProvidersData.Where(x => x.IsSelected).ToList());
+                var assignedProviders = AssignedProvidersData.Where(x => x.IsSelected).ToList();
 
                 // With nothing selected no navigation happens, but the busy flag is still cleared
                 // below.

@@ -183,9 +183,9 @@ namespace SelveRen.App.Core.ViewModels
 
                 }
             }
-            catch (FeatureNotSupportedException fbsEx)
+            catch (FeatureNotSupportedException fnsEx)
             {
-                await HandleException(fbsEx).ConfigureAwait(false);
+                await HandleException(fnsEx).ConfigureAwait(false);
             }
             catch (Exception ex)
             {

@@ -58,9 +58,7 @@ namespace SelveRen.App.Core.ViewModels
             // the DentistDetails setter re-checks this.
             _callUsCommand = new Command(async () => await ExecuteCallUsAsync().ConfigureAwait(false), () => !string.IsNullOrEmpty(DentistDetails?.PhoneNumber));
             _getDirectionsCommand = new Command(async () => await ExecuteGetDirectionsAsync().ConfigureAwait(false), () => Location != null);
-            // The lambda parameter shadows the _dentist field; it is the command argument, not the
-            // field.
-            NavigateToOfficeTransferCommand = new Command<DentistDetails>((_dentist) => ExecuteNavigateToFinishOfficeTransferCommandAsync(_dentist));
+            NavigateToOfficeTransferCommand = new Command<DentistDetails>((dentistDetails) => ExecuteNavigateToFinishOfficeTransferCommandAsync(dentistDetails));
             _getDirectionsService = getDirectionsService;
             _contactUsService = contactUsService;
             _apiService = apiService;
@@ -326,10 +324,10 @@ namespace SelveRen.App.Core.ViewModels
         /// <summary>
         /// List order is display order, with wheelchair access always first.
         /// </summary>
-        private static IEnumerable<HandicapAccesibilitiesItem> CreateHandicapAccesibilities(DentistDetailsDTO d, string officeId)
+        private static IEnumerable<HandicapAccesibilitiesItem> CreateHandicapAccesibilities(DentistDetailsDTO dentistDetails, string officeId)
         {
             var list = new List<HandicapAccesibilitiesItem>();
-            var wheelchairAccess = d.GetOffice(officeId)?.OfficeInfo.WheelchairAccess;
+            var wheelchairAccess = dentistDetails.GetOffice(officeId)?.OfficeInfo.WheelchairAccess;
 
             // An empty string means unknown and maps to null.
             if (wheelchairAccess == string.Empty)
@@ -358,42 +356,42 @@ namespace SelveRen.App.Core.ViewModels
             {
                 Icon = "fal-parking",
                 Description = "Accessible Parking",
-                AvailableHandicap = d.HasAccessibleParking()
+                AvailableHandicap = dentistDetails.HasAccessibleParking()
             });
 
             list.Add(new HandicapAccesibilitiesItem
             {
                 Icon = "fal-hospital",
                 Description = "Accessible Exterior Building",
-                AvailableHandicap = d.HasAccessibleExteriorBuilding()
+                AvailableHandicap = dentistDetails.HasAccessibleExteriorBuilding()
             });
 
             list.Add(new HandicapAccesibilitiesItem
             {
                 Icon = "fal-hospital",
                 Description = "Accessible Interior Building",
-                AvailableHandicap = d.HasAccessibleInteriorBuilding()
+                AvailableHandicap = dentistDetails.HasAccessibleInteriorBuilding()
             });
 
             list.Add(new HandicapAccesibilitiesItem
             {
                 Icon = "fal-hand-holding-water",
                 Description = "Accessible Rest Room",
-                AvailableHandicap = d.HasAccessibleRestRoom()
+                AvailableHandicap = dentistDetails.HasAccessibleRestRoom()
             });
 
             list.Add(new HandicapAccesibilitiesItem
             {
                 Icon = "fal-stethoscope",
                 Description = "Accessible Exam Room",
-                AvailableHandicap = d.HasAccessibleExamRoom()
+                AvailableHandicap = dentistDetails.HasAccessibleExamRoom()
             });
 
             list.Add(new HandicapAccesibilitiesItem
             {
                 Icon = "fal-briefcase-medical",
                 Description = "Accessible Equipment",
-                AvailableHandicap = d.HasAccessibleEquipment()
+                AvailableHandicap = dentistDetails.HasAccessibleEquipment()
             });
 
             return list;

@@ -89,7 +89,7 @@ namespace SelveRen.App.Core.ViewModels
                         { "officeTransferNavigationParameters", _officeTransferNavigationParameters }
           };
 
-                await NavigationService.NavigateAsync(Routes.DentistsDetailsOfficeTransferFlowPage, parameters).ConfigureAwait(false);
+                await NavigationService.NavigateAsync(Routes.DentistDetailsPageOfficeTransferFlow, parameters).ConfigureAwait(false);
 
                 await SetIsBusy(false).ConfigureAwait(true);
             }

@@ -66,10 +66,10 @@ namespace SelveRen.App.Core.ViewModels
             CallDentistCommand = new DelegateCommand<Dentist>((Dentist dentist) => ExecuteCallDentistCommandAsync(dentist).ConfigureAwait(false));
             NavigateToDentistDetailsPageCommand = new DelegateCommand<Dentist>((Dentist dentist) => ExecuteNavigateToDentistDetailsPageCommandAsync(dentist).ConfigureAwait(false));
             NavigateToFinishOfficeTransferPageCommand = new Command<Dentist>((Dentist dentist) => ExecuteNavigateToFinishOfficeTransferPageCommandAsync(dentist).ConfigureAwait(false));
-            CloseFindDentistFilterPagePage = new Command(async () => await ExecuteCloseFindDentistFilterPagePageAsync().ConfigureAwait(false));
+            CloseFindDentistFilterPageCommand = new Command(async () => await ExecuteCloseFindDentistFilterPageCommandAsync().ConfigureAwait(false));
         }
 
-        public ICommand CloseFindDentistFilterPagePage { get; }
+        public ICommand CloseFindDentistFilterPageCommand { get; }
 
         public DelegateCommand<Dentist> CallDentistCommand { get; }
         public DelegateCommand<Dentist> NavigateToDentistDetailsPageCommand { get; }
@@ -137,7 +137,7 @@ namespace SelveRen.App.Core.ViewModels
 
         public abstract Task ExecuteNavigateToDentistDetailsPageCommandAsync(Dentist dentist);
 
-        private async Task ExecuteCloseFindDentistFilterPagePageAsync()
+        private async Task ExecuteCloseFindDentistFilterPageCommandAsync()
         {
            await PopupNavigation.Instance.PopAsync();
         }
@@ -200,7 +200,7 @@ namespace SelveRen.App.Core.ViewModels
         private async Task ExecutePickPlanCommandAsync()
         {
             Device.BeginInvokeOnMainThread(() =>
-                NavigationService.NavigateAsync(Routes.SelectDentalPlansPage ?? "")
+                NavigationService.NavigateAsync(Routes.SelectDentalPlansPage)
             );
         }
 

@@ -42,7 +42,7 @@ namespace SelveRen.App.Core.ViewModels
         ICommand _pickPlanCommand;
         ICommand _clearLanguageCommand;
         ICommand _pickOfficeLanguageCommand;
-        ICommand _navigateToOfficeTransferCommand;
+        ICommand _navigateToAssignedProvidersPageCommand;
         Validatable<DentalPlan> _dentalPlan;
         Validatable<string> _location;
         PickerPopupItem _distance;
@@ -140,8 +140,8 @@ namespace SelveRen.App.Core.ViewModels
 
         public ICommand NavigateToAssignedProvidersPageCommand
         {
-            get => _navigateToOfficeTransferCommand;
-            set => SetProperty(ref _navigateToOfficeTransferCommand, value);
+            get => _navigateToAssignedProvidersPageCommand;
+            set => SetProperty(ref _navigateToAssignedProvidersPageCommand, value);
         }
 
         public ICommand PickOfficeLanguageCommand
@@ -296,11 +296,11 @@ namespace SelveRen.App.Core.ViewModels
             {
                 await DeviceExtensions.BeginInvokeOnMainThreadAsync(() =>
                 {
-                    var PCPInfo_str = _userContext.SelectedMemberCoverage?.CurrentPcpInfo?.ProviderName;
+                    var providerName = _userContext.SelectedMemberCoverage?.CurrentPcpInfo?.ProviderName;
 
-                    if (!string.IsNullOrEmpty(PCPInfo_str))
+                    if (!string.IsNullOrEmpty(providerName))
                     {
-                        PCPInfo = PCPInfo_str;
+                        PCPInfo = providerName;
                         IsPCPInfoVisible = true;
                     }
                     else

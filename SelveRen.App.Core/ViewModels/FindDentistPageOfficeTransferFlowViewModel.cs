@@ -58,7 +58,7 @@ namespace SelveRen.App.Core.ViewModels
 
             await DeviceExtensions.BeginInvokeOnMainThreadAsync(async () =>
             {
-                await NavigationService.NavigateAsync(Routes.DentistPageOfficeTransferFlowViewModel, parameters).ConfigureAwait(false);
+                await NavigationService.NavigateAsync(Routes.DentistsPageOfficeTransferFlow, parameters).ConfigureAwait(false);
             }
             ).ConfigureAwait(false);
 

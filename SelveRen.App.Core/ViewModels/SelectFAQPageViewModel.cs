@@ -23,12 +23,12 @@ namespace SelveRen.App.Core.ViewModels {
             NavigateCommand = new DelegateCommand<INavigationItem>((navigationItem) => ExecuteNavigateCommand(navigationItem).ConfigureAwait(false));
             _menuItems = new ObservableCollection<INavigationItem>()
             {
-                (INavigationItem)new NavigationItem(
+                new NavigationItem(
                     "FL Medicaid Enrollees", 
                     Routes.FLMedicaidEnrolleesFAQPage, 
                     "fal-user-circle", 
                     navigationService),
-                (INavigationItem)new NavigationItem(
+                new NavigationItem(
                     "All Other Members", 
                     Routes.GeneralFaqPage, 
                     "fal-file-alt", 

@@ -55,19 +55,19 @@ namespace SelveRen.App.Core.ViewModels
         /// Create utilization items.
         /// </summary>
         /// <returns>The utilization items.</returns>
-        private static ObservableCollection<UtilizationDetailItem> CreateUtilizationItems(UtilizationCounter utilizationItems, IConfiguration configuration)
+        private static ObservableCollection<UtilizationDetailItem> CreateUtilizationItems(UtilizationCounter utilizationItem, IConfiguration configuration)
         {
             // The row order here is the display order: service type, period and next available
             // date, then units used, unit value and units available. Each row takes the counter's
             // value exactly as given, with no formatting.
             var items = new List<UtilizationDetailItem>
             {
-                new UtilizationDetailItem { Title = "Service Type", Value = utilizationItems.LiabilityTypeDescription, Icon = "fal-copy" },
-                new UtilizationDetailItem { Title = "Period", Value = utilizationItems.Period, Icon="fal-arrows-alt-h" },
-                new UtilizationDetailItem { Title = "Next Available Date", Value = utilizationItems.DateUnitsAvailable, Icon="fal-calendar-check" },
-                new UtilizationDetailItem { Title = "Unit Used", Value = utilizationItems.UnitsUsed, Icon="fal-dot-circle" },
-                new UtilizationDetailItem { Title = "Unit Value", Value = utilizationItems.UnitValue, Icon="fal-draw-circle" },
-                new UtilizationDetailItem { Title = "Unit Available", Value = utilizationItems.UnitsAvailable, Icon="fal-check-circle" },
+                new UtilizationDetailItem { Title = "Service Type", Value = utilizationItem.LiabilityTypeDescription, Icon = "fal-copy" },
+                new UtilizationDetailItem { Title = "Period", Value = utilizationItem.Period, Icon="fal-arrows-alt-h" },
+                new UtilizationDetailItem { Title = "Next Available Date", Value = utilizationItem.DateUnitsAvailable, Icon="fal-calendar-check" },
+                new UtilizationDetailItem { Title = "Unit Used", Value = utilizationItem.UnitsUsed, Icon="fal-dot-circle" },
+                new UtilizationDetailItem { Title = "Unit Value", Value = utilizationItem.UnitValue, Icon="fal-draw-circle" },
+                new UtilizationDetailItem { Title = "Unit Available", Value = utilizationItem.UnitsAvailable, Icon="fal-check-circle" },
             };
 
             // Building a new collection replaces UtilizationItems as a whole, so bound views

@@ -4,11 +4,11 @@ namespace SelveRen.App.Core.Validation.Rules
 {
     public class RegExValidationRule<T> : IValidationRule<T>
     {
-        private readonly string _regularExpresion = string.Empty;
+        private readonly string _regularExpression = string.Empty;
 
         public RegExValidationRule(string regularExpression)
         {
-            _regularExpresion = regularExpression;
+            _regularExpression = regularExpression;
         }
 
         public string ValidationMessage { get; set; }
@@ -26,7 +26,7 @@ namespace SelveRen.App.Core.Validation.Rules
                 return true;
             }
 
-            return Regex.IsMatch(value as string, _regularExpresion, RegexOptions.IgnoreCase);
+            return Regex.IsMatch(value as string, _regularExpression, RegexOptions.IgnoreCase);
         }
     }
 }

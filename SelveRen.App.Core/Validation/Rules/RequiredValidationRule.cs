@@ -18,9 +18,8 @@ namespace SelveRen.App.Core.Validation.Rules
                 return false;
             }
 
-            if(value is string)
+            if(value is string str)
             {
-                var str = value as string;
                 return !string.IsNullOrWhiteSpace(str);
             }
 

@@ -118,12 +118,12 @@ namespace SelveRen.App.Core.ViewModels.OfficeTransfer
                 // string, with each provider's id. With no error response the comparison is
                 // against null. The null check below then sends that case on to the later
                 // branches.
-                var unsuccessfullTransferProvider = AssignedProviders.FirstOrDefault(x => x.MemberProviderId == _officeTransferErrorResponse?.MemberProviderId.ToString());
+                var unsuccessfulTransferProvider = AssignedProviders.FirstOrDefault(x => x.MemberProviderId == _officeTransferErrorResponse?.MemberProviderId.ToString());
                 // A match means only that one provider needs review; the other providers keep
                 // their current flag.
-                if(unsuccessfullTransferProvider?.MemberProviderId != null)
+                if(unsuccessfulTransferProvider?.MemberProviderId != null)
                 {
-                    unsuccessfullTransferProvider.IsTransferSuccessful = false;
+                    unsuccessfulTransferProvider.IsTransferSuccessful = false;
                     
                     // Coverage is refreshed in this branch only when more than one provider was
                     // assigned.
@@ -136,7 +136,7 @@ namespace SelveRen.App.Core.ViewModels.OfficeTransfer
                     {
                         // Pressing the first button, "OK", returns true. Choosing "Contact Us"
                         // returns false and opens the contact page.
-                        var closeButtonSelected = await PageDialogService.DisplayAlertAsync("Warning", $"Your transfer request for { unsuccessfullTransferProvider.ProviderName } requires further review before it can be processed. Please contact us to complete your request.", "OK", "Contact Us");
+                        var closeButtonSelected = await PageDialogService.DisplayAlertAsync("Warning", $"Your transfer request for { unsuccessfulTransferProvider.ProviderName } requires further review before it can be processed. Please contact us to complete your request.", "OK", "Contact Us");
 
                         if(!closeButtonSelected)
                         {
