@@ -66,26 +66,26 @@ namespace SelveRen.App.Models
         public MemberPcpOptions MemberPcpOptions { get; set; }
 
         /// <summary>
-        /// memberData.MemberPcpOptions is read without a null check when IsEnabled is computed.
+        /// pcpInfo.MemberPcpOptions is read without a null check when IsEnabled is computed.
         /// </summary>
-        public static AssignedProvider FromPCPInfo(PcpInfo memberData, string title, string dateFormat) => 
+        public static AssignedProvider FromPCPInfo(PcpInfo pcpInfo, string title, string dateFormat) => 
             new AssignedProvider
         {
             Title = title,
-            Date = memberData.PcpEffectiveDate?.ToString(dateFormat) + " - " + memberData.PcpExpirationDate?.ToString(dateFormat),
-            ProviderName = memberData.ProviderName,
-            OfficeName = memberData.OfficeName,
-            ProviderNumber = memberData.ProviderNumber,
-            Phone = memberData.ContactPhone,
-            OfficeAddress1 = memberData.OfficeAddress1,
-            OfficeCity = memberData.OfficeCity,
-            OfficeState = memberData.OfficeState,
-            OfficeId = memberData.OfficeId,
-            ProviderId = memberData.ProviderId,
-            ContractId = memberData.ContractId,
-            MemberPcpOptions =  memberData.MemberPcpOptions,
-            MemberProviderId = memberData.MemberProviderId,
-            IsEnabled = memberData.MemberPcpOptions.PcpRequiredField != null && memberData.MemberPcpOptions.ShowOfficeTransferOptionPcpLevel,
+            Date = pcpInfo.PcpEffectiveDate?.ToString(dateFormat) + " - " + pcpInfo.PcpExpirationDate?.ToString(dateFormat),
+            ProviderName = pcpInfo.ProviderName,
+            OfficeName = pcpInfo.OfficeName,
+            ProviderNumber = pcpInfo.ProviderNumber,
+            Phone = pcpInfo.ContactPhone,
+            OfficeAddress1 = pcpInfo.OfficeAddress1,
+            OfficeCity = pcpInfo.OfficeCity,
+            OfficeState = pcpInfo.OfficeState,
+            OfficeId = pcpInfo.OfficeId,
+            ProviderId = pcpInfo.ProviderId,
+            ContractId = pcpInfo.ContractId,
+            MemberPcpOptions =  pcpInfo.MemberPcpOptions,
+            MemberProviderId = pcpInfo.MemberProviderId,
+            IsEnabled = pcpInfo.MemberPcpOptions.PcpRequiredField != null && pcpInfo.MemberPcpOptions.ShowOfficeTransferOptionPcpLevel,
         };
     }
 }

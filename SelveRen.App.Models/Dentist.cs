@@ -41,9 +41,7 @@ namespace SelveRen.App.Models
                 };
 
                 var validAddress = address.Where(s => !string.IsNullOrEmpty(s));
-                var fullAddress = string.Join(", ", validAddress);
-
-                return fullAddress;
+                return string.Join(", ", validAddress);
             }
         }
 

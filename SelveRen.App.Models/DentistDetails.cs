@@ -56,9 +56,7 @@ namespace SelveRen.App.Models
                     OfficeState
                 };
                 var validAddress = address.Where(s => !string.IsNullOrEmpty(s));
-                var fullAddress = string.Join(", ", validAddress);
-
-                return fullAddress;
+                return string.Join(", ", validAddress);
             }
         }
     }

@@ -67,7 +67,7 @@ namespace SelveRen.App.Models
         private bool _acceptingNewPatients = true;
         private PickerPopupItem _specialistType;
         private string _officeName;
-        private string _NPI;
+        private string _npi;
         private string _license;
         private LanguageItem _officeLanguage;
         private bool _isSpecialistVerbiageVisible = false;
@@ -129,8 +129,8 @@ namespace SelveRen.App.Models
 
         public string NPI
         {
-            get => _NPI;
-            set => SetProperty(ref _NPI, value);
+            get => _npi;
+            set => SetProperty(ref _npi, value);
         }
 
         public string License

@@ -38,10 +38,7 @@ namespace SelveRen.App.Models.Util
 
             // Throws FormatException when the text is not valid base64.
             var bytes = Convert.FromBase64String(s);
-            var charCount = bytes.Count();
-            string result = Encoding.UTF8.GetString(bytes, 0, charCount);
-
-            return result;
+            return Encoding.UTF8.GetString(bytes, 0, bytes.Length);
         }
     }
 }
